@@ -1,0 +1,65 @@
+// Stand-in for the Visual Studio modeling SDK's design-time part (not available here): resource-based display
+// names and descriptions, and the modeling toolbox item.
+namespace Microsoft.VisualStudio.Modeling.Design
+{
+    using System;
+    using System.Collections.Generic;
+    using System.ComponentModel;
+    using System.Drawing;
+    using Microsoft.VisualStudio.Modeling;
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
+    public sealed class DisplayNameResourceAttribute : Attribute
+    {
+        public DisplayNameResourceAttribute(string resourceKey, Type resourceOwner, string resourceBaseName)
+        {
+            this.ResourceKey = resourceKey;
+            this.ResourceOwner = resourceOwner;
+            this.ResourceBaseName = resourceBaseName;
+        }
+
+        public string ResourceKey { get; private set; }
+        public Type ResourceOwner { get; private set; }
+        public string ResourceBaseName { get; private set; }
+    }
+
+    [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
+    public sealed class DescriptionResourceAttribute : Attribute
+    {
+        public DescriptionResourceAttribute(string resourceKey, Type resourceOwner, string resourceBaseName)
+        {
+            this.ResourceKey = resourceKey;
+            this.ResourceOwner = resourceOwner;
+            this.ResourceBaseName = resourceBaseName;
+        }
+
+        public string ResourceKey { get; private set; }
+        public Type ResourceOwner { get; private set; }
+        public string ResourceBaseName { get; private set; }
+    }
+
+    /// <summary>A toolbox item that carries the prototype of the elements it creates.</summary>
+    public class ModelingToolboxItem : System.Drawing.Design.ToolboxItem
+    {
+        public ModelingToolboxItem(string id, int position, string displayName, Bitmap bitmap, string tabNameId, string tabDisplayName, string helpKeyword, string description, ElementGroupPrototype prototype, ICollection<ToolboxItemFilterAttribute> filters)
+        {
+            this.Id = id;
+            this.Position = position;
+            this.DisplayName = displayName;
+            this.Bitmap = bitmap;
+            this.TabNameId = tabNameId;
+            this.TabDisplayName = tabDisplayName;
+            this.HelpKeyword = helpKeyword;
+            this.Description = description;
+            this.Prototype = prototype;
+            this.Filter = filters == null ? new List<ToolboxItemFilterAttribute>() : new List<ToolboxItemFilterAttribute>(filters);
+        }
+
+        public string Id { get; private set; }
+        public int Position { get; private set; }
+        public string TabNameId { get; private set; }
+        public string TabDisplayName { get; private set; }
+        public string HelpKeyword { get; private set; }
+        public ElementGroupPrototype Prototype { get; private set; }
+    }
+}
