@@ -84,33 +84,45 @@ namespace Microsoft.VisualStudio.Modeling
             this.RemoveFromStore();
         }
 
-        /// <summary>Takes only this element out of the store (a link also leaves its role players), undoably.</summary>
+        /// <summary>Takes only this element out of the store (a link also leaves its role players), undoably and in place.</summary>
         internal void RemoveFromStore()
         {
             if (this.IsDeleted) return;
-            this.Store.RecordUndo(this.UndoRemove);
-            this.Detach();
+            Store store = this.Store;
+            ElementLink link = this as ElementLink;
+            if (link != null)
+            {
+                foreach (ModelElement rolePlayer in link.LinkedElements)
+                    RecordLinksUndo(rolePlayer);
+                link.DetachRolePlayers();
+            }
+            int index = store.ElementDirectory.Remove(this);
+            store.RecordUndo(delegate
+            {
+                store.ElementDirectory.Insert(index, this);
+                this.IsDeleted = false;
+            });
+            this.IsDeleted = true;
         }
 
-        private void Detach()
+        /// <summary>Records how to put back an element's list of links as it is now.</summary>
+        internal static void RecordLinksUndo(ModelElement element)
+        {
+            if (element == null) return;
+            ElementLink[] saved = element.Links.ToArray();
+            element.Store.RecordUndo(delegate
+            {
+                element.Links.Clear();
+                element.Links.AddRange(saved);
+            });
+        }
+
+        private void UndoAdd()
         {
             ElementLink link = this as ElementLink;
             if (link != null) link.DetachRolePlayers();
             this.Store.ElementDirectory.Remove(this);
             this.IsDeleted = true;
-        }
-
-        private void UndoAdd()
-        {
-            this.Detach();
-        }
-
-        private void UndoRemove()
-        {
-            this.Store.ElementDirectory.Add(this);
-            this.IsDeleted = false;
-            ElementLink link = this as ElementLink;
-            if (link != null) link.AttachRolePlayers();
         }
 
         /// <summary>The elements linked to this one through the given role that this element plays.</summary>
@@ -175,20 +187,24 @@ namespace Microsoft.VisualStudio.Modeling
         /// <summary>Replaces one role player, undoably; notifies RolePlayerChangeRules when a player is replaced.</summary>
         internal void SetRolePlayer(DomainRoleInfo role, ModelElement rolePlayer)
         {
-            ModelElement oldRolePlayer = this.rolePlayers[role.Ordinal];
+            int ordinal = role.Ordinal;
+            ModelElement oldRolePlayer = this.rolePlayers[ordinal];
             if (oldRolePlayer == rolePlayer) return;
-            this.Store.RecordUndo(delegate { this.ReplaceRolePlayer(role.Ordinal, oldRolePlayer); });
-            this.ReplaceRolePlayer(role.Ordinal, rolePlayer);
-            this.RolePlayerMonikers[role.Ordinal] = null;
+            RecordLinksUndo(oldRolePlayer);
+            RecordLinksUndo(rolePlayer);
+            Moniker oldMoniker = this.RolePlayerMonikers[ordinal];
+            this.Store.RecordUndo(delegate
+            {
+                this.rolePlayers[ordinal] = oldRolePlayer;
+                this.RolePlayerMonikers[ordinal] = oldMoniker;
+            });
+            this.rolePlayers[ordinal] = rolePlayer;
+            this.RolePlayerMonikers[ordinal] = null;
+            if (oldRolePlayer != null && this.rolePlayers[1 - ordinal] != oldRolePlayer)
+                oldRolePlayer.Links.Remove(this);
+            this.AttachRolePlayers();
             if (oldRolePlayer != null)
                 this.Store.RuleManager.RaiseRolePlayerChanged(this, role, oldRolePlayer, rolePlayer);
-        }
-
-        private void ReplaceRolePlayer(int ordinal, ModelElement rolePlayer)
-        {
-            this.DetachRolePlayers();
-            this.rolePlayers[ordinal] = rolePlayer;
-            this.AttachRolePlayers();
         }
 
         internal void AttachRolePlayers()

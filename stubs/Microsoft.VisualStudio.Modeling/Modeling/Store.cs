@@ -153,10 +153,19 @@ namespace Microsoft.VisualStudio.Modeling
             this.elements.Add(element);
         }
 
-        internal void Remove(ModelElement element)
+        internal void Insert(int index, ModelElement element)
+        {
+            this.byId.Add(element.Id, element);
+            this.elements.Insert(index, element);
+        }
+
+        /// <summary>Removes the element and gives the position it had.</summary>
+        internal int Remove(ModelElement element)
         {
             this.byId.Remove(element.Id);
-            this.elements.Remove(element);
+            int index = this.elements.IndexOf(element);
+            this.elements.RemoveAt(index);
+            return index;
         }
     }
 
