@@ -1,0 +1,24 @@
+// Stand-in for the Visual Studio modeling SDK (not available here): the design surface's copy and delete closures.
+namespace Microsoft.VisualStudio.Modeling.Diagrams
+{
+    using System;
+    using System.Collections.Generic;
+    using Microsoft.VisualStudio.Modeling;
+
+    public class CoreDesignSurfaceCopyClosure : CopyClosureFilter
+    {
+    }
+
+    public class CoreDesignSurfaceDeleteClosure : IElementVisitorFilter
+    {
+        public virtual VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship)
+        {
+            return VisitorFilterResult.No;
+        }
+
+        public virtual VisitorFilterResult ShouldVisitRolePlayer(ElementWalker walker, ModelElement sourceElement, ElementLink elementLink, DomainRoleInfo targetDomainRole, ModelElement targetRolePlayer)
+        {
+            return VisitorFilterResult.No;
+        }
+    }
+}
