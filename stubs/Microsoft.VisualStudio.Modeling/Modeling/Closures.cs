@@ -2,6 +2,7 @@
 // copy or delete takes in) and the walker that asks them.
 namespace Microsoft.VisualStudio.Modeling
 {
+    using System;
     using System.Collections.Generic;
 
     public enum ClosureType
@@ -55,17 +56,19 @@ namespace Microsoft.VisualStudio.Modeling
         }
     }
 
-    /// <summary>Base of a domain model's copy closure.</summary>
+    /// <summary>Base of a domain model's copy closure: a copied element takes along what it embeds, and nothing else.</summary>
     public class CopyClosureFilter : IElementVisitorFilter
     {
+        /// <summary>Yes for an embedding link reached from its parent (source) side.</summary>
         public virtual VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship)
         {
-            return VisitorFilterResult.No;
+            return domainRelationshipInfo.IsEmbedding && sourceRoleInfo.IsSource ? VisitorFilterResult.Yes : VisitorFilterResult.No;
         }
 
+        /// <summary>Yes for the embedded child (target) of an embedding link.</summary>
         public virtual VisitorFilterResult ShouldVisitRolePlayer(ElementWalker walker, ModelElement sourceElement, ElementLink elementLink, DomainRoleInfo targetDomainRole, ModelElement targetRolePlayer)
         {
-            return VisitorFilterResult.No;
+            return targetDomainRole.DomainRelationship.IsEmbedding && !targetDomainRole.IsSource ? VisitorFilterResult.Yes : VisitorFilterResult.No;
         }
     }
 
@@ -74,12 +77,12 @@ namespace Microsoft.VisualStudio.Modeling
     {
     }
 
-    /// <summary>The core model's delete closure.</summary>
+    /// <summary>The core model's delete closure: a deleted element's links go with it (a link cannot outlive a role player).</summary>
     public class CoreDeleteClosure : IElementVisitorFilter
     {
         public virtual VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship)
         {
-            return VisitorFilterResult.No;
+            return VisitorFilterResult.Yes;
         }
 
         public virtual VisitorFilterResult ShouldVisitRolePlayer(ElementWalker walker, ModelElement sourceElement, ElementLink elementLink, DomainRoleInfo targetDomainRole, ModelElement targetRolePlayer)
@@ -88,8 +91,75 @@ namespace Microsoft.VisualStudio.Modeling
         }
     }
 
-    /// <summary>Walks the elements reachable from a start element as a filter allows.</summary>
+    /// <summary>Walks the elements reachable from start elements as a filter allows.</summary>
     public class ElementWalker
     {
+        private readonly IElementVisitorFilter filter;
+        private readonly ICollection<Guid> rolesToNotPropagate;
+        private readonly List<ModelElement> visited = new List<ModelElement>();
+        private readonly HashSet<ModelElement> seen = new HashSet<ModelElement>();
+
+        /// <param name="filter">The closure filter; null visits only the start elements.</param>
+        /// <param name="rolesToNotPropagate">Roles whose role players are never visited through a link.</param>
+        internal ElementWalker(IElementVisitorFilter filter, ICollection<Guid> rolesToNotPropagate)
+        {
+            this.filter = filter;
+            this.rolesToNotPropagate = rolesToNotPropagate ?? new Guid[0];
+        }
+
+        /// <summary>The elements (links included) visited so far, in visiting order.</summary>
+        internal IList<ModelElement> Visited { get { return this.visited; } }
+
+        /// <summary>
+        /// Visits the element; then each link it plays in that the filter accepts, and the role player at the link's other
+        /// end if the filter accepts it too. A start element that is a link is also walked to its role players.
+        /// </summary>
+        internal void Walk(ModelElement root)
+        {
+            ElementLink rootLink = root as ElementLink;
+            if (!this.Visit(root) || rootLink == null) return;
+            foreach (DomainRoleInfo role in rootLink.DomainRelationship.DomainRoles)
+                this.VisitRolePlayer(rootLink, rootLink, role);
+        }
+
+        private bool Visit(ModelElement element)
+        {
+            if (!this.seen.Add(element)) return false;
+            this.visited.Add(element);
+            if (this.filter == null) return true;
+            foreach (ElementLink link in element.Links.ToArray())
+            {
+                foreach (DomainRoleInfo sourceRole in link.DomainRelationship.DomainRoles)
+                {
+                    if (link.GetRolePlayer(sourceRole) != element) continue;
+                    if (this.filter.ShouldVisitRelationship(this, element, sourceRole, link.DomainRelationship, link) != VisitorFilterResult.Yes) continue;
+                    this.Visit(link);
+                    this.VisitRolePlayer(element, link, sourceRole.OppositeDomainRole);
+                }
+            }
+            return true;
+        }
+
+        private void VisitRolePlayer(ModelElement sourceElement, ElementLink link, DomainRoleInfo targetRole)
+        {
+            ModelElement target = link.GetRolePlayer(targetRole);
+            if (target == null || this.filter == null || this.rolesToNotPropagate.Contains(targetRole.Id)) return;
+            if (this.filter.ShouldVisitRolePlayer(this, sourceElement, link, targetRole, target) == VisitorFilterResult.Yes)
+                this.Visit(target);
+        }
+
+        /// <summary>The filter of the given closure type from each domain model of the store, chained; null if none has one.</summary>
+        internal static IElementVisitorFilter GetClosureFilter(Store store, ClosureType type, ICollection<ModelElement> rootElements)
+        {
+            ChainingElementVisitorFilter chain = null;
+            foreach (DomainModel domainModel in store.DomainModels)
+            {
+                IElementVisitorFilter filter = domainModel.GetClosureFilter(type, rootElements);
+                if (filter == null) continue;
+                if (chain == null) chain = new ChainingElementVisitorFilter();
+                chain.AddFilter(filter);
+            }
+            return chain;
+        }
     }
 }

@@ -4,11 +4,13 @@ namespace Microsoft.VisualStudio.Modeling
 {
     using System;
     using System.Collections.Generic;
+    using System.Collections.ObjectModel;
 
     /// <summary>A set of elements to be copied together.</summary>
     public class ElementGroup
     {
         private readonly List<ModelElement> rootElements = new List<ModelElement>();
+        private readonly List<ModelElement> modelElements = new List<ModelElement>();
 
         public ElementGroup(Partition partition)
         {
@@ -20,10 +22,21 @@ namespace Microsoft.VisualStudio.Modeling
 
         internal IList<ModelElement> RootElements { get { return this.rootElements; } }
 
+        /// <summary>The elements and links the group holds: its roots and what the copy closure takes along from them.</summary>
+        public ReadOnlyCollection<ModelElement> ModelElements { get { return this.modelElements.AsReadOnly(); } }
+
+        /// <summary>Adds the element as a root and, with its embedded children, what the domain models' copy closure takes along.</summary>
         public void AddGraph(ModelElement element, bool includeEmbeddedChildren)
         {
             if (element == null) throw new ArgumentNullException("element");
             if (!this.rootElements.Contains(element)) this.rootElements.Add(element);
+            IElementVisitorFilter filter = includeEmbeddedChildren ? ElementWalker.GetClosureFilter(element.Store, ClosureType.CopyClosure, this.rootElements) : null;
+            ElementWalker walker = new ElementWalker(filter, null);
+            walker.Walk(element);
+            foreach (ModelElement visited in walker.Visited)
+            {
+                if (!this.modelElements.Contains(visited)) this.modelElements.Add(visited);
+            }
         }
 
         public ElementGroupPrototype CreatePrototype()

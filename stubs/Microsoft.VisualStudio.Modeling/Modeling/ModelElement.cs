@@ -71,17 +71,23 @@ namespace Microsoft.VisualStudio.Modeling
         }
 
         /// <summary>
-        /// Deletes this element and the links it plays a role in. (Plain delete: nothing else is propagated.)
+        /// Deletes this element and what the domain models' delete closure takes along from it (never the role players
+        /// in <paramref name="rolesToNotPropagate"/>), each with the links it plays a role in.
         /// </summary>
         public void Delete(params Guid[] rolesToNotPropagate)
         {
             if (this.IsDeleted) return;
             this.Store.CheckInTransaction();
-            foreach (ElementLink link in this.Links.ToArray())
+            ElementWalker walker = new ElementWalker(ElementWalker.GetClosureFilter(this.Store, ClosureType.DeleteClosure, new ModelElement[] { this }), rolesToNotPropagate);
+            walker.Walk(this);
+            foreach (ModelElement element in walker.Visited)
             {
-                link.RemoveFromStore();
+                foreach (ElementLink link in element.Links.ToArray())
+                {
+                    link.RemoveFromStore();
+                }
+                element.RemoveFromStore();
             }
-            this.RemoveFromStore();
         }
 
         /// <summary>Takes only this element out of the store (a link also leaves its role players), undoably and in place.</summary>

@@ -1,8 +1,11 @@
 // Stand-in for the Visual Studio modeling SDK's validation part (not available here): the attributes that mark
-// validation methods and the context they log to.
+// validation methods, the context they log to, and a controller that calls them as the designer does.
 namespace Microsoft.VisualStudio.Modeling.Validation
 {
     using System;
+    using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.Reflection;
 
     public enum ValidationState
     {
@@ -40,10 +43,80 @@ namespace Microsoft.VisualStudio.Modeling.Validation
         public ValidationCategories Categories { get; private set; }
     }
 
+    /// <summary>What a validation pass logged: a description, a code and the elements it is about.</summary>
+    public class ValidationMessage
+    {
+        internal ValidationMessage(string description, string code, ModelElement[] elements)
+        {
+            this.Description = description;
+            this.Code = code;
+            this.Elements = new ReadOnlyCollection<ModelElement>(elements ?? new ModelElement[0]);
+        }
+
+        public string Description { get; private set; }
+        public string Code { get; private set; }
+        public ReadOnlyCollection<ModelElement> Elements { get; private set; }
+    }
+
+    /// <summary>The context of one validation pass: the categories it runs for and the errors logged to it.</summary>
     public class ValidationContext
     {
+        private readonly List<ValidationMessage> errors = new List<ValidationMessage>();
+
+        internal ValidationContext(ValidationCategories categories)
+        {
+            this.Categories = categories;
+        }
+
+        public ValidationCategories Categories { get; private set; }
+
+        public ReadOnlyCollection<ValidationMessage> Errors { get { return this.errors.AsReadOnly(); } }
+
         public void LogError(string description, string code, params ModelElement[] elements)
         {
+            this.errors.Add(new ValidationMessage(description, code, elements));
+        }
+    }
+
+    /// <summary>
+    /// Runs validation as the designer does on load, save and from its menu: on each element whose class has validation
+    /// enabled, every [ValidationMethod] method (of its class or a base) whose categories meet the requested ones is called
+    /// with one context.
+    /// </summary>
+    public class ValidationController
+    {
+        public ValidationContext Validate(Store store, ValidationCategories categories)
+        {
+            if (store == null) throw new ArgumentNullException("store");
+            return this.Validate(store.ElementDirectory.AllElements, categories);
+        }
+
+        public ValidationContext Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
+        {
+            if (elements == null) throw new ArgumentNullException("elements");
+            ValidationContext context = new ValidationContext(categories);
+            foreach (ModelElement element in elements)
+            {
+                ValidationStateAttribute state = (ValidationStateAttribute)Attribute.GetCustomAttribute(element.GetType(), typeof(ValidationStateAttribute), true);
+                if (state == null || state.State != ValidationState.Enabled) continue;
+                for (Type type = element.GetType(); type != null; type = type.BaseType)
+                {
+                    foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    {
+                        ValidationMethodAttribute attribute = (ValidationMethodAttribute)Attribute.GetCustomAttribute(method, typeof(ValidationMethodAttribute), false);
+                        if (attribute == null || (attribute.Categories & categories) == 0) continue;
+                        try
+                        {
+                            method.Invoke(element, new object[] { context });
+                        }
+                        catch (TargetInvocationException ex)
+                        {
+                            throw ex.InnerException;
+                        }
+                    }
+                }
+            }
+            return context;
         }
     }
 }
