@@ -8,7 +8,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     using System.Collections.ObjectModel;
     using Microsoft.VisualStudio.Modeling;
 
-    /// <summary>The design surface's domain model.</summary>
+    /// <summary>The design surface's domain model: the links between model elements and the shapes that show them.</summary>
     [DomainObjectId("c4f2a5e0-7d1b-4b8e-8a2f-1e3d5b7c9f21")]
     public class CoreDesignSurfaceDomainModel : DomainModel
     {
@@ -19,6 +19,22 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         {
         }
 
+        protected override Type[] GetGeneratedDomainModelTypes()
+        {
+            return new Type[] { typeof(PresentationViewsSubject), typeof(ParentShapeContainsNestedChildShapes) };
+        }
+
+        protected override DomainRolePlayerInfo[] GetGeneratedDomainRoles()
+        {
+            return new DomainRolePlayerInfo[]
+            {
+                new DomainRolePlayerInfo(typeof(PresentationViewsSubject), "Subject", PresentationViewsSubject.SubjectDomainRoleId),
+                new DomainRolePlayerInfo(typeof(PresentationViewsSubject), "Presentation", PresentationViewsSubject.PresentationDomainRoleId),
+                new DomainRolePlayerInfo(typeof(ParentShapeContainsNestedChildShapes), "ParentShape", ParentShapeContainsNestedChildShapes.ParentShapeDomainRoleId),
+                new DomainRolePlayerInfo(typeof(ParentShapeContainsNestedChildShapes), "NestedChildShapes", ParentShapeContainsNestedChildShapes.NestedChildShapesDomainRoleId),
+            };
+        }
+
         public override ModelElement CreateElement(Partition partition, Type elementType, PropertyAssignment[] propertyAssignments)
         {
             throw new ArgumentException(elementType.Name + " is not a class of the design surface domain model.", "elementType");
@@ -26,6 +42,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public override ElementLink CreateElementLink(Partition partition, Type elementLinkType, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
         {
+            if (elementLinkType == typeof(PresentationViewsSubject))
+                return new PresentationViewsSubject(partition, roleAssignments, propertyAssignments);
+            if (elementLinkType == typeof(ParentShapeContainsNestedChildShapes))
+                return new ParentShapeContainsNestedChildShapes(partition, roleAssignments, propertyAssignments);
             throw new ArgumentException(elementLinkType.Name + " is not a relationship of the design surface domain model.", "elementLinkType");
         }
 
@@ -41,38 +61,123 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             : base(partition, propertyAssignments)
         {
         }
+
+        /// <summary>The model element this presentation shows (its subject), or null.</summary>
+        public ModelElement ModelElement
+        {
+            get { return DomainRoleInfo.GetLinkedElement(this, PresentationViewsSubject.PresentationDomainRoleId); }
+        }
+
+        /// <summary>Makes this presentation show the given subject (replacing the one it showed).</summary>
+        public void Associate(ModelElement subject)
+        {
+            DomainRoleInfo.SetLinkedElement(this, PresentationViewsSubject.PresentationDomainRoleId, subject);
+            this.OnAssociated();
+        }
+
+        internal virtual void OnAssociated()
+        {
+        }
     }
 
     /// <summary>Links a model element (the subject) to the presentation elements that show it.</summary>
-    public class PresentationViewsSubject
+    [DomainRelationship(IsEmbedding = false)]
+    [DomainObjectId("5e0b7c3a-91d4-4f6e-b2a8-3c7d9e1f0a42")]
+    public sealed class PresentationViewsSubject : ElementLink
     {
-        public PresentationElement Presentation { get { return null; } }
+        public static readonly Guid DomainClassId = new Guid("5e0b7c3a-91d4-4f6e-b2a8-3c7d9e1f0a42");
+        public static readonly Guid SubjectDomainRoleId = new Guid("8a1f2d6c-4b3e-4c71-9d05-e6f7a8b9c0d1");
+        public static readonly Guid PresentationDomainRoleId = new Guid("b7c4e9a0-2d5f-4a18-8e63-1f0a2b3c4d5e");
+
+        public PresentationViewsSubject(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+            : base(partition, roleAssignments, propertyAssignments)
+        {
+        }
+
+        public ModelElement Subject { get { return DomainRoleInfo.GetRolePlayer(this, SubjectDomainRoleId); } }
+
+        public PresentationElement Presentation { get { return (PresentationElement)DomainRoleInfo.GetRolePlayer(this, PresentationDomainRoleId); } }
 
         public static LinkedElementCollection<PresentationElement> GetPresentation(ModelElement subject)
         {
-            return null;
+            return new LinkedElementCollection<PresentationElement>(subject, SubjectDomainRoleId);
         }
 
         public static ReadOnlyCollection<PresentationViewsSubject> GetLinksToPresentation(ModelElement subject)
         {
-            return new ReadOnlyCollection<PresentationViewsSubject>(new PresentationViewsSubject[0]);
+            return DomainRoleInfo.GetElementLinks<PresentationViewsSubject>(subject, SubjectDomainRoleId);
         }
+    }
+
+    /// <summary>Embeds the shapes nested in a parent shape (a diagram holds its shapes and connectors this way).</summary>
+    [DomainRelationship(IsEmbedding = true)]
+    [DomainObjectId("2c9e4f1b-7a3d-4e85-a6b0-d4c3e2f1a0b9")]
+    public sealed class ParentShapeContainsNestedChildShapes : ElementLink
+    {
+        public static readonly Guid DomainClassId = new Guid("2c9e4f1b-7a3d-4e85-a6b0-d4c3e2f1a0b9");
+        public static readonly Guid ParentShapeDomainRoleId = new Guid("f3a2b1c0-9e8d-4c7b-a6f5-0e1d2c3b4a59");
+        public static readonly Guid NestedChildShapesDomainRoleId = new Guid("0d9c8b7a-6f5e-4d3c-b2a1-9f8e7d6c5b4a");
+
+        public ParentShapeContainsNestedChildShapes(Partition partition, RoleAssignment[] roleAssignments, PropertyAssignment[] propertyAssignments)
+            : base(partition, roleAssignments, propertyAssignments)
+        {
+        }
+
+        public ShapeElement ParentShape { get { return (ShapeElement)DomainRoleInfo.GetRolePlayer(this, ParentShapeDomainRoleId); } }
+
+        public ShapeElement NestedChildShapes { get { return (ShapeElement)DomainRoleInfo.GetRolePlayer(this, NestedChildShapesDomainRoleId); } }
     }
 
     public abstract class ShapeElement : PresentationElement
     {
+        /// <summary>The text each decorator field shows on this shape, by field name.</summary>
+        private readonly Dictionary<string, string> fieldTexts = new Dictionary<string, string>();
+        private RectangleD absoluteBounds;
+
         protected ShapeElement(Partition partition, PropertyAssignment[] propertyAssignments)
             : base(partition, propertyAssignments)
         {
         }
 
-        public ModelElement ModelElement { get { return null; } }
-        public ShapeElement ParentShape { get { return null; } }
-        public Diagram Diagram { get { return null; } }
+        public ShapeElement ParentShape
+        {
+            get { return (ShapeElement)DomainRoleInfo.GetLinkedElement(this, ParentShapeContainsNestedChildShapes.NestedChildShapesDomainRoleId); }
+        }
+
+        /// <summary>The shapes and connectors nested in this shape.</summary>
+        public LinkedElementCollection<ShapeElement> NestedChildShapes
+        {
+            get { return new LinkedElementCollection<ShapeElement>(this, ParentShapeContainsNestedChildShapes.ParentShapeDomainRoleId); }
+        }
+
+        /// <summary>The diagram this shape is on (a diagram is on itself), or null.</summary>
+        public Diagram Diagram
+        {
+            get
+            {
+                ShapeElement shape = this;
+                while (shape != null && !(shape is Diagram)) shape = shape.ParentShape;
+                return (Diagram)shape;
+            }
+        }
+
         public virtual IList<Decorator> Decorators { get { return new List<Decorator>(); } }
         public virtual IList<ShapeField> ShapeFields { get { return new List<ShapeField>(); } }
         protected virtual StyleSet ClassStyleSet { get { return null; } }
-        public virtual RectangleD AbsoluteBoundingBox { get { return new RectangleD(); } }
+
+        /// <summary>The shape's bounds on its diagram (undoable).</summary>
+        public RectangleD AbsoluteBounds
+        {
+            get { return this.absoluteBounds; }
+            set
+            {
+                RectangleD old = this.absoluteBounds;
+                this.Store.RecordUndo(delegate { this.absoluteBounds = old; });
+                this.absoluteBounds = value;
+            }
+        }
+
+        public virtual RectangleD AbsoluteBoundingBox { get { return this.AbsoluteBounds; } }
 
         protected StyleSet CreateClassStyleSet()
         {
@@ -100,6 +205,29 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         protected virtual void InitializeShapeFields(IList<ShapeField> shapeFields) { }
         protected virtual void InitializeDecorators(IList<ShapeField> shapeFields, IList<Decorator> decorators) { }
         public virtual void OnInitialize() { }
+
+        /// <summary>A new subject: each decorator bound to a property shows that property's value.</summary>
+        internal override void OnAssociated()
+        {
+            ModelElement subject = this.ModelElement;
+            if (subject == null) return;
+            foreach (Decorator decorator in this.Decorators)
+                decorator.UpdateText(this, subject);
+        }
+
+        internal string GetFieldText(ShapeField field)
+        {
+            string text;
+            return this.fieldTexts.TryGetValue(field.Name, out text) ? text : null;
+        }
+
+        internal void SetFieldText(ShapeField field, string text)
+        {
+            string old = this.GetFieldText(field);
+            if (old == text) return;
+            this.Store.RecordUndo(delegate { if (old == null) this.fieldTexts.Remove(field.Name); else this.fieldTexts[field.Name] = old; });
+            this.fieldTexts[field.Name] = text;
+        }
 
         public static Decorator FindDecorator(IList<Decorator> decorators, string name)
         {
@@ -130,7 +258,14 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         }
 
         public virtual SizeD DefaultSize { get { return new SizeD(1, 1); } }
-        public SizeD Size { get; set; }
+
+        /// <summary>The shape's size; its top left corner stays where it is.</summary>
+        public SizeD Size
+        {
+            get { return new SizeD(this.AbsoluteBounds.Width, this.AbsoluteBounds.Height); }
+            set { this.AbsoluteBounds = new RectangleD(this.AbsoluteBounds.Left, this.AbsoluteBounds.Top, value.Width, value.Height); }
+        }
+
         public virtual bool HasConnectionPoints { get { return false; } }
         public virtual void EnsureConnectionPoints(LinkShape link) { }
         public IList<PointD> ConnectionPoints { get { return this.connectionPoints; } }
@@ -158,30 +293,61 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         }
     }
 
+    /// <summary>A connector between two node shapes; its bounds span the centres of its two ends.</summary>
     public abstract class BinaryLinkShape : LinkShape
     {
+        private NodeShape fromShape;
+        private NodeShape toShape;
+
         protected BinaryLinkShape(Partition partition, PropertyAssignment[] propertyAssignments)
             : base(partition, propertyAssignments)
         {
         }
 
-        public NodeShape FromShape { get; set; }
-        public NodeShape ToShape { get; set; }
+        public NodeShape FromShape
+        {
+            get { return this.fromShape; }
+            set { this.SetEnds(value, this.toShape); }
+        }
+
+        public NodeShape ToShape
+        {
+            get { return this.toShape; }
+            set { this.SetEnds(this.fromShape, value); }
+        }
 
         public void Connect(NodeShape fromShape, NodeShape toShape)
         {
-            this.FromShape = fromShape;
-            this.ToShape = toShape;
+            this.SetEnds(fromShape, toShape);
+        }
+
+        private void SetEnds(NodeShape from, NodeShape to)
+        {
+            NodeShape oldFrom = this.fromShape, oldTo = this.toShape;
+            this.Store.RecordUndo(delegate { this.fromShape = oldFrom; this.toShape = oldTo; });
+            this.fromShape = from;
+            this.toShape = to;
+            if (from != null && to != null)
+            {
+                PointD a = from.AbsoluteBounds.Center, b = to.AbsoluteBounds.Center;
+                this.AbsoluteBounds = new RectangleD(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Abs(a.X - b.X), Math.Abs(a.Y - b.Y));
+            }
         }
 
         protected void SetDecorators(LinkDecorator sourceDecorator, SizeD sourceSize, LinkDecorator targetDecorator, SizeD targetSize, bool flag) { }
     }
 
+    /// <summary>A diagram: the shape that presents a model element (the board) and holds the shapes of its children.</summary>
     public abstract class Diagram : ShapeElement
     {
+        /// <summary>Space left between shapes placed side by side, in inches.</summary>
+        private const double Spacing = 0.5;
+
         protected Diagram(Partition partition, PropertyAssignment[] propertyAssignments)
             : base(partition, propertyAssignments)
         {
+            // The diagram's shape fields are set up before any child shape builds its decorators.
+            IList<ShapeField> fields = this.ShapeFields;
         }
 
         protected virtual void OnChildConfiguring(ShapeElement child, bool createdDuringViewFixup) { }
@@ -193,7 +359,55 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         protected DiagramView ActiveDiagramView { get { return null; } }
         protected virtual void Dispose(bool disposing) { }
         public void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo) { }
-        public static void FixUpDiagram(ModelElement existingParent, ModelElement newChild) { }
+
+        /// <summary>
+        /// Gives each shape that presents <paramref name="existingParent"/> a child shape for <paramref name="newChild"/>, as its
+        /// diagram's CreateChildShape chooses (unless it has one already): the shape presents the child, is placed beside its
+        /// siblings and is configured by the diagram (a connector is joined to its ends there), then initialized.
+        /// </summary>
+        public static void FixUpDiagram(ModelElement existingParent, ModelElement newChild)
+        {
+            if (existingParent == null) throw new ArgumentNullException("existingParent");
+            if (newChild == null) throw new ArgumentNullException("newChild");
+            foreach (PresentationElement parentPresentation in PresentationViewsSubject.GetPresentation(existingParent))
+            {
+                ShapeElement parentShape = parentPresentation as ShapeElement;
+                Diagram diagram = parentShape != null ? parentShape.Diagram : null;
+                if (diagram == null || HasChildShape(parentShape, newChild) || !diagram.ShouldAddShapeForElement(newChild))
+                    continue;
+                ShapeElement shape = diagram.CreateChildShape(newChild);
+                if (shape == null) continue;
+                parentShape.NestedChildShapes.Add(shape);
+                shape.Associate(newChild);
+                NodeShape node = shape as NodeShape;
+                if (node != null && diagram.ShouldAutoPlaceChildShapes)
+                    node.AbsoluteBounds = PlaceBeside(parentShape, node);
+                diagram.OnChildConfiguring(shape, false);
+                shape.OnInitialize();
+            }
+        }
+
+        private static bool HasChildShape(ShapeElement parentShape, ModelElement element)
+        {
+            foreach (PresentationElement presentation in PresentationViewsSubject.GetPresentation(element))
+            {
+                ShapeElement shape = presentation as ShapeElement;
+                if (shape != null && shape.ParentShape == parentShape) return true;
+            }
+            return false;
+        }
+
+        /// <summary>Bounds for a new node shape right of the node shapes already in the parent, so none overlap.</summary>
+        private static RectangleD PlaceBeside(ShapeElement parentShape, NodeShape node)
+        {
+            double left = Spacing;
+            foreach (ShapeElement sibling in parentShape.NestedChildShapes)
+            {
+                if (sibling != node && sibling is NodeShape)
+                    left = Math.Max(left, sibling.AbsoluteBounds.Right + Spacing);
+            }
+            return new RectangleD(left, Spacing, node.AbsoluteBounds.Width, node.AbsoluteBounds.Height);
+        }
     }
 
     public class SwimlaneShape : ShapeElement
@@ -310,6 +524,13 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public AnchoringBehavior AnchoringBehavior { get { return this.anchoringBehavior; } }
         public System.Windows.Forms.AccessibleStates DefaultAccessibleState { get; set; }
         public StyleSetResourceId DefaultFontId { get; set; }
+
+        /// <summary>The text this field shows on the given shape: the value last given to it there, else the default text.</summary>
+        public string GetDisplayText(ShapeElement parentShape)
+        {
+            if (parentShape == null) throw new ArgumentNullException("parentShape");
+            return parentShape.GetFieldText(this) ?? this.DefaultText;
+        }
     }
 
     public class AssociatedPropertyInfo
@@ -322,6 +543,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public Guid DomainPropertyId { get; private set; }
     }
 
+    /// <summary>A field shown on a shape; with a property associated, it shows that property's value of the shape's subject.</summary>
     public abstract class Decorator
     {
         protected Decorator(ShapeField field)
@@ -334,8 +556,35 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public void ConfigureHostShape(ShapeElement parentShape) { }
         public ShapeElement GetHostShape(ShapeElement parentShape) { return null; }
         public void RepositionHostShape(ShapeElement hostShape) { }
-        public void AssociateValueWith(Store store, AssociatedPropertyInfo propertyInfo) { }
-        public void UpdateDecoratorHostShapes(ModelElement element, Guid domainClassId) { }
+
+        /// <summary>The domain property whose value this decorator shows, or null.</summary>
+        internal AssociatedPropertyInfo AssociatedProperty { get; private set; }
+
+        public void AssociateValueWith(Store store, AssociatedPropertyInfo propertyInfo)
+        {
+            this.AssociatedProperty = propertyInfo;
+        }
+
+        /// <summary>Shows the bound property's current value on each shape that presents the element (of the given class) and carries this decorator.</summary>
+        public void UpdateDecoratorHostShapes(ModelElement element, Guid domainClassId)
+        {
+            if (element == null) throw new ArgumentNullException("element");
+            if (!element.GetDomainClass().IsDerivedFrom(domainClassId)) return;
+            foreach (PresentationElement presentation in PresentationViewsSubject.GetPresentation(element))
+            {
+                ShapeElement shape = presentation as ShapeElement;
+                if (shape != null && shape.Decorators.Contains(this))
+                    this.UpdateText(shape, element);
+            }
+        }
+
+        internal void UpdateText(ShapeElement shape, ModelElement subject)
+        {
+            if (this.AssociatedProperty == null || this.Field == null) return;
+            DomainPropertyInfo property = subject.Store.DomainDataDirectory.FindDomainProperty(this.AssociatedProperty.DomainPropertyId);
+            if (property != null && subject.GetDomainClass().IsDerivedFrom(property.DomainClass.Id))
+                shape.SetFieldText(this.Field, Convert.ToString(property.GetValue(subject), System.Globalization.CultureInfo.CurrentCulture));
+        }
     }
 
     public enum ShapeDecoratorPosition
@@ -414,6 +663,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public double Top { get; private set; }
         public double Right { get; private set; }
         public double Bottom { get; private set; }
+        public double Width { get { return this.Right - this.Left; } }
+        public double Height { get { return this.Bottom - this.Top; } }
         public PointD Center { get { return new PointD((this.Left + this.Right) / 2, (this.Top + this.Bottom) / 2); } }
     }
 

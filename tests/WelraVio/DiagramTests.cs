@@ -1,0 +1,139 @@
+using System;
+using System.Linq;
+using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Diagrams;
+using SOLVETRO.WelraVio;
+using Xunit;
+
+namespace Tests.WelraVio
+{
+    public class DiagramTests
+    {
+        /// <summary>A board with its diagram, diagram rules on, then (in a second transaction, as the designer adds them) a part, start and stop events and two flows.</summary>
+        private sealed class Fixture : IDisposable
+        {
+            public readonly Store Store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel));
+            public Board Board;
+            public WelraVioDiagram Diagram;
+            public Part Part;
+            public StartEvent Start;
+            public StopEvent Stop;
+            public ElementReferencesTargetElement InFlow, OutFlow;
+
+            public Fixture()
+            {
+                WelraVioDomainModel.EnableDiagramRules(this.Store);
+                this.Change("Board", delegate
+                {
+                    this.Board = new Board(this.Store) { Name = "Calculator" };
+                    this.Diagram = new WelraVioDiagram(this.Store);
+                    this.Diagram.Associate(this.Board);
+                });
+                this.Change("Elements", delegate
+                {
+                    this.Part = new Part(this.Store) { Name = "Adder", PartType = "IAdder" };
+                    this.Start = new StartEvent(this.Store);
+                    this.Stop = new StopEvent(this.Store);
+                    this.Board.Element.Add(this.Part);
+                    this.Board.Element.Add(this.Start);
+                    this.Board.Element.Add(this.Stop);
+                    this.InFlow = (ElementReferencesTargetElement)ElementReferencesTargetElementBuilder.Connect(this.Start, this.Part);
+                    this.OutFlow = (ElementReferencesTargetElement)ElementReferencesTargetElementBuilder.Connect(this.Part, this.Stop);
+                });
+            }
+
+            public void Change(string name, Action change)
+            {
+                using (Transaction t = this.Store.TransactionManager.BeginTransaction(name))
+                {
+                    change();
+                    t.Commit();
+                }
+            }
+
+            public T ShapeOf<T>(ModelElement element) where T : ShapeElement
+            {
+                return PresentationViewsSubject.GetPresentation(element).OfType<T>().Single(s => s.Diagram == this.Diagram);
+            }
+
+            public void Dispose()
+            {
+                this.Store.Dispose();
+            }
+        }
+
+        private static string Text(ShapeElement shape, string decoratorName)
+        {
+            return ((TextField)ShapeElement.FindDecorator(shape.Decorators, decoratorName).Field).GetDisplayText(shape);
+        }
+
+        [Fact]
+        public void Committing_elements_and_flows_gives_the_boards_diagram_their_shapes_and_connectors()
+        {
+            using (Fixture f = new Fixture())
+            {
+                PartShape part = f.ShapeOf<PartShape>(f.Part);
+                StartEventShape start = f.ShapeOf<StartEventShape>(f.Start);
+                StopEventShape stop = f.ShapeOf<StopEventShape>(f.Stop);
+                FlowConnector inFlow = f.ShapeOf<FlowConnector>(f.InFlow);
+                FlowConnector outFlow = f.ShapeOf<FlowConnector>(f.OutFlow);
+
+                Assert.Same(f.Board, f.Diagram.ModelElement);
+                Assert.Equal(new ShapeElement[] { part, start, stop, inFlow, outFlow }, f.Diagram.NestedChildShapes.ToArray());
+                Assert.Same(start, inFlow.FromShape);
+                Assert.Same(part, inFlow.ToShape);
+                Assert.Same(part, outFlow.FromShape);
+                Assert.Same(stop, outFlow.ToShape);
+
+                // Sized to their default size, side by side without overlapping.
+                NodeShape[] nodes = { part, start, stop };
+                foreach (NodeShape node in nodes)
+                {
+                    Assert.Equal(node.DefaultSize.Width, node.Size.Width);
+                    Assert.Equal(node.DefaultSize.Height, node.Size.Height);
+                }
+                Assert.True(part.AbsoluteBounds.Right <= start.AbsoluteBounds.Left && start.AbsoluteBounds.Right <= stop.AbsoluteBounds.Left);
+
+                // The decorators show the properties the decorator maps bind them to.
+                Assert.Equal("Adder", Text(part, "NameDecorator"));
+                Assert.Equal("IAdder", Text(part, "PartTypeDecorator"));
+                Assert.Equal("Process", Text(inFlow, "InputNameDecorator"));
+            }
+        }
+
+        [Fact]
+        public void Changing_a_flows_names_or_type_updates_its_connectors_decorators()
+        {
+            using (Fixture f = new Fixture())
+            {
+                f.Change("Rename", delegate
+                {
+                    f.InFlow.InputName = "Add";
+                    f.InFlow.OutputName = "Sum";
+                    f.InFlow.Type = "int";
+                });
+                FlowConnector connector = f.ShapeOf<FlowConnector>(f.InFlow);
+                Assert.Equal(new[] { "Add", "Sum", "int" }, new[] { Text(connector, "InputNameDecorator"), Text(connector, "OutputNameDecorator"), Text(connector, "TypeDecorator") });
+                Assert.Equal("Process", Text(f.ShapeOf<FlowConnector>(f.OutFlow), "InputNameDecorator"));
+            }
+        }
+
+        [Fact]
+        public void Moving_a_flows_target_joins_its_connector_to_the_new_end_shape()
+        {
+            using (Fixture f = new Fixture())
+            {
+                Part other = null;
+                f.Change("Move target", delegate
+                {
+                    other = new Part(f.Store) { Name = "Multiplier" };
+                    f.Board.Element.Add(other);
+                    DomainRoleInfo.SetRolePlayer(f.OutFlow, ElementReferencesTargetElement.TargetElementDomainRoleId, other);
+                });
+                FlowConnector connector = f.ShapeOf<FlowConnector>(f.OutFlow);
+                Assert.Same(f.ShapeOf<PartShape>(f.Part), connector.FromShape);
+                Assert.Same(f.ShapeOf<PartShape>(other), connector.ToShape);
+            }
+        }
+    }
+}
