@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Microsoft.VisualStudio.Modeling;
+using Microsoft.VisualStudio.Modeling.Diagrams;
 using Microsoft.VisualStudio.Modeling.Validation;
 using SOLVETRO.WelraVio;
 using Xunit;
@@ -16,62 +17,91 @@ namespace Tests.WelraVio
             return store;
         }
 
+        private static void Change(Store store, Action change)
+        {
+            using (Transaction t = store.TransactionManager.BeginTransaction("Change"))
+            {
+                change();
+                t.Commit();
+            }
+        }
+
+        /// <summary>As the designer builds it: a board with its diagram, then elements and flows, which the diagram rules give shapes and connectors.</summary>
+        private static Board NewBoardOnDiagram(Store store, Func<Element[]> createElements)
+        {
+            WelraVioDomainModel.EnableDiagramRules(store);
+            Board board = null;
+            Change(store, delegate
+            {
+                board = new Board(store);
+                new WelraVioDiagram(store).Associate(board);
+            });
+            Change(store, delegate
+            {
+                Element[] elements = createElements();
+                foreach (Element element in elements)
+                    board.Element.Add(element);
+                for (int i = 1; i < elements.Length; i++)
+                    ElementReferencesTargetElementBuilder.Connect(elements[i - 1], elements[i]);
+            });
+            return board;
+        }
+
+        private static PresentationElement PresentationOf(ModelElement element)
+        {
+            return PresentationViewsSubject.GetPresentation(element).Single();
+        }
+
         [Fact]
-        public void Deleting_a_board_deletes_its_elements_and_their_flows()
+        public void Deleting_a_board_deletes_its_elements_their_flows_and_all_their_shapes()
         {
             using (Store store = NewStore())
-            using (store.TransactionManager.BeginTransaction("Delete board"))
             {
-                Board board = new Board(store);
-                Part part = new Part(store);
-                StartEvent start = new StartEvent(store);
-                board.Element.Add(part);
-                board.Element.Add(start);
-                ElementReferencesTargetElementBuilder.Connect(start, part);
-                Board other = new Board(store);
+                StartEvent start = null;
+                Board board = NewBoardOnDiagram(store, () => new Element[] { start = new StartEvent(store), new Part(store) });
+                Assert.IsType<FlowConnector>(PresentationOf(ElementReferencesTargetElement.GetLinksToTargetElement(start).Single()));
 
-                board.Delete();
+                Change(store, delegate { board.Delete(); });
 
-                Assert.Equal(new ModelElement[] { other }, store.ElementDirectory.AllElements);
-                Assert.True(part.IsDeleted && start.IsDeleted);
+                Assert.Empty(store.ElementDirectory.AllElements);
             }
         }
 
         [Fact]
-        public void Deleting_an_element_deletes_its_flows_only_and_a_link_deletes_as_far_as_its_roles_propagate()
+        public void Deleting_an_element_deletes_its_flows_and_shapes_only_and_a_link_deletes_as_far_as_its_roles_propagate()
         {
             using (Store store = NewStore())
-            using (store.TransactionManager.BeginTransaction("Delete element"))
             {
-                Board board = new Board(store);
-                Part part = new Part(store);
-                StartEvent start = new StartEvent(store);
-                StopEvent stop = new StopEvent(store);
-                board.Element.Add(part);
-                board.Element.Add(start);
-                board.Element.Add(stop);
-                ElementLink inFlow = ElementReferencesTargetElementBuilder.Connect(start, part);
-                ElementLink outFlow = ElementReferencesTargetElementBuilder.Connect(part, stop);
-                ElementLink stopFlow = ElementReferencesTargetElementBuilder.Connect(start, stop);
+                Part part = null;
+                StartEvent start = null;
+                StopEvent stop = null;
+                Board board = NewBoardOnDiagram(store, () => new Element[] { start = new StartEvent(store), part = new Part(store), stop = new StopEvent(store) });
+                ElementLink inFlow = ElementReferencesTargetElement.GetLinksToTargetElement(start).Single();
+                ElementLink outFlow = ElementReferencesTargetElement.GetLinksToTargetElement(part).Single();
+                PresentationElement[] gone = { PresentationOf(part), PresentationOf(inFlow), PresentationOf(outFlow) };
+                PresentationElement[] kept = { PresentationOf(board), PresentationOf(start), PresentationOf(stop) };
 
-                part.Delete();
-                Assert.True(part.IsDeleted && inFlow.IsDeleted && outFlow.IsDeleted);
-                Assert.Equal(new Element[] { start, stop }, board.Element.ToArray());
-                Assert.False(board.IsDeleted);
+                using (store.TransactionManager.BeginTransaction("Delete"))
+                {
+                    part.Delete();
+                    Assert.True(part.IsDeleted && inFlow.IsDeleted && outFlow.IsDeleted && gone.All(p => p.IsDeleted));
+                    Assert.False(board.IsDeleted || kept.Any(p => p.IsDeleted));
+                    Assert.Equal(new Element[] { start, stop }, board.Element.ToArray());
 
-                // A flow deleted alone takes neither end along.
-                stopFlow.Delete();
-                Assert.True(stopFlow.IsDeleted);
-                Assert.False(start.IsDeleted || stop.IsDeleted);
+                    // A flow deleted alone takes neither end along.
+                    ElementLink stopFlow = ElementReferencesTargetElementBuilder.Connect(start, stop);
+                    stopFlow.Delete();
+                    Assert.True(stopFlow.IsDeleted);
+                    Assert.False(start.IsDeleted || stop.IsDeleted);
 
-                // Board.MergeDisconnect's delete: only the link, not the element it embeds.
-                BoardHasElements.GetLinks(board, start).Single().Delete(BoardHasElements.BoardDomainRoleId, BoardHasElements.ElementDomainRoleId);
-                Assert.False(start.IsDeleted);
-                Assert.Null(start.Board);
-                // Without roles to spare, deleting the embedding link deletes the embedded element.
-                BoardHasElements.GetLinks(board, stop).Single().Delete();
-                Assert.True(stop.IsDeleted);
-                Assert.Equal(new ModelElement[] { board, start }, store.ElementDirectory.AllElements);
+                    // Board.MergeDisconnect's delete: only the link, not the element it embeds.
+                    BoardHasElements.GetLinks(board, start).Single().Delete(BoardHasElements.BoardDomainRoleId, BoardHasElements.ElementDomainRoleId);
+                    Assert.False(start.IsDeleted);
+                    Assert.Null(start.Board);
+                    // Without roles to spare, deleting the embedding link deletes the embedded element.
+                    BoardHasElements.GetLinks(board, stop).Single().Delete();
+                    Assert.True(stop.IsDeleted && kept[2].IsDeleted);
+                }
             }
         }
 

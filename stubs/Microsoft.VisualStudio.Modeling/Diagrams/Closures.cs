@@ -9,6 +9,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
     }
 
+    /// <summary>The design surface's delete closure: a deleted subject's presentations (shapes, connectors) go with it.</summary>
     public class CoreDesignSurfaceDeleteClosure : IElementVisitorFilter
     {
         public virtual VisitorFilterResult ShouldVisitRelationship(ElementWalker walker, ModelElement sourceElement, DomainRoleInfo sourceRoleInfo, DomainRelationshipInfo domainRelationshipInfo, ElementLink targetRelationship)
@@ -18,7 +19,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public virtual VisitorFilterResult ShouldVisitRolePlayer(ElementWalker walker, ModelElement sourceElement, ElementLink elementLink, DomainRoleInfo targetDomainRole, ModelElement targetRolePlayer)
         {
-            return VisitorFilterResult.No;
+            return targetDomainRole.Id == PresentationViewsSubject.PresentationDomainRoleId ? VisitorFilterResult.Yes : VisitorFilterResult.No;
         }
     }
 }
