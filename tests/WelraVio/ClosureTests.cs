@@ -133,14 +133,7 @@ namespace Tests.WelraVio
         {
             using (Store store = NewStore())
             {
-                using (Transaction t = store.TransactionManager.BeginTransaction("Build"))
-                {
-                    Board board = new Board(store) { Name = "Calculator" };
-                    board.Element.Add(new Part(store) { Name = "Adder" });
-                    board.Element.Add(new Part(store) { Name = "Adder" });
-                    board.Element.Add(new StopEvent(store));
-                    t.Commit();
-                }
+                NewBoardOnDiagram(store, () => new Element[] { new StartEvent(store), new Part(store) { Name = "Adder" }, new Part(store) { Name = "Adder" }, new StopEvent(store) });
 
                 ValidationController controller = new ValidationController();
                 Assert.Empty(controller.Validate(store, ValidationCategories.Load | ValidationCategories.Save | ValidationCategories.Menu).Errors);
