@@ -2,6 +2,8 @@ namespace SOLVETRO.WelraVio
 {
 	using System;
 	using System.Collections.Generic;
+	using System.IO;
+	using System.Text;
 	using System.Xml;
 	using Microsoft.VisualStudio.Modeling;
 
@@ -35,7 +37,91 @@ namespace SOLVETRO.WelraVio
 		public virtual IDictionary<Guid, IMonikerResolver> GetMonikerResolvers(Store store)
 		{
 			if (store == null) throw new ArgumentNullException("store");
-			return new Dictionary<Guid, IMonikerResolver>();
+			Dictionary<Guid, IMonikerResolver> resolvers = new Dictionary<Guid, IMonikerResolver>();
+			resolvers.Add(WelraVioDomainModel.DomainModelId, new SimpleMonikerResolver(CreateDirectory()));
+			return resolvers;
+		}
+
+		/// <summary>
+		/// A directory of the serializers the serialization behavior lists.
+		/// </summary>
+		private static DomainXmlSerializerDirectory CreateDirectory()
+		{
+			DomainXmlSerializerDirectory directory = new DomainXmlSerializerDirectory();
+			WelraVioSerializationBehavior.Instance.AddSerializers(directory);
+			return directory;
+		}
+
+		/// <summary>
+		/// Loads a board from a file into the partition, in a serialization transaction, and resolves the references read
+		/// once loading ends. The messages are reported into the result; when it failed, nothing is loaded and null is returned.
+		/// </summary>
+		/// <param name="serializationResult">Receives the messages.</param>
+		/// <param name="partition">The partition to load the board into.</param>
+		/// <param name="fileName">The file to load.</param>
+		public virtual Board LoadModel(SerializationResult serializationResult, Partition partition, string fileName)
+		{
+			if (serializationResult == null) throw new ArgumentNullException("serializationResult");
+			if (partition == null) throw new ArgumentNullException("partition");
+			if (fileName == null) throw new ArgumentNullException("fileName");
+			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), fileName, serializationResult);
+			Board board = null;
+			using (Transaction transaction = partition.Store.TransactionManager.BeginTransaction("Load model from " + fileName, true))
+			{
+				try
+				{
+					using (XmlReader reader = XmlReader.Create(fileName))
+					{
+						reader.MoveToContent();
+						DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(Board.DomainClassId);
+						board = serializer.TryCreateInstance(serializationContext, reader, partition) as Board;
+						if (board != null)
+						{
+							serializationContext.Directory.GetSerializer(board.GetDomainClass().Id).Read(serializationContext, board, reader);
+						}
+						else if (!serializationResult.Failed)
+						{
+							WelraVioSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
+							serializationResult.Failed = true;
+						}
+					}
+				}
+				catch (XmlException ex)
+				{
+					serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "XmlError", ex.Message, fileName, ex.LineNumber, ex.LinePosition));
+					serializationResult.Failed = true;
+				}
+				if (!serializationResult.Failed)
+				{
+					SerializationUtilities.ResolveMonikers(serializationContext, partition.Store, this.GetMonikerResolvers(partition.Store));
+					transaction.Commit();
+				}
+			}
+			return serializationResult.Failed ? null : board;
+		}
+
+		/// <summary>
+		/// Saves a board to a file. The messages are reported into the result; when it failed, the file is not written.
+		/// </summary>
+		/// <param name="serializationResult">Receives the messages.</param>
+		/// <param name="modelRoot">The board to save.</param>
+		/// <param name="fileName">The file to write.</param>
+		public virtual void SaveModel(SerializationResult serializationResult, Board modelRoot, string fileName)
+		{
+			if (serializationResult == null) throw new ArgumentNullException("serializationResult");
+			if (modelRoot == null) throw new ArgumentNullException("modelRoot");
+			if (fileName == null) throw new ArgumentNullException("fileName");
+			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), fileName, serializationResult);
+			MemoryStream stream = new MemoryStream();
+			XmlWriterSettings settings = new XmlWriterSettings();
+			settings.Indent = true;
+			settings.Encoding = new UTF8Encoding(false);
+			using (XmlWriter writer = XmlWriter.Create(stream, settings))
+			{
+				serializationContext.Directory.GetSerializer(modelRoot.GetDomainClass().Id).Write(serializationContext, modelRoot, writer, new RootElementSettings());
+			}
+			if (!serializationResult.Failed)
+				File.WriteAllBytes(fileName, stream.ToArray());
 		}
 
 		/// <summary>

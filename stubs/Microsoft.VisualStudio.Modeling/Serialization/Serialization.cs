@@ -1,20 +1,86 @@
 // Stand-in for the Visual Studio modeling SDK (not available here): the XML serialization framework the DSL's
-// serializers build on (context, result, serializer directory, serializer bases, monikers, utilities).
+// serializers build on: the context they read and write in, its result (failed or not, with the messages reported),
+// the directory of serializers keyed by domain class, and the utilities they call.
 namespace Microsoft.VisualStudio.Modeling
 {
     using System;
     using System.Collections.Generic;
+    using System.Collections.ObjectModel;
+    using System.ComponentModel;
+    using System.Globalization;
     using System.Xml;
 
-    public class SerializationResult
+    /// <summary>How serious a serialization message is.</summary>
+    public enum SerializationMessageKind
     {
-        public bool Failed { get; set; }
+        Info,
+        Warning,
+        Error,
     }
 
+    /// <summary>A message reported while a model is read or written, with the place in the file it refers to.</summary>
+    public class SerializationMessage
+    {
+        public SerializationMessage(SerializationMessageKind kind, string code, string message, string location, int line, int column)
+        {
+            this.Kind = kind;
+            this.Code = code;
+            this.Message = message;
+            this.Location = location;
+            this.Line = line;
+            this.Column = column;
+        }
+
+        public SerializationMessageKind Kind { get; private set; }
+
+        /// <summary>The name of the message, e.g. "UnexpectedXmlElement".</summary>
+        public string Code { get; private set; }
+
+        public string Message { get; private set; }
+        public string Location { get; private set; }
+        public int Line { get; private set; }
+        public int Column { get; private set; }
+
+        public override string ToString()
+        {
+            return string.Format(CultureInfo.InvariantCulture, "{0}({1},{2}): {3} {4}: {5}", this.Location, this.Line, this.Column, this.Kind.ToString().ToLowerInvariant(), this.Code, this.Message);
+        }
+    }
+
+    /// <summary>The outcome of a read or write: the messages reported, and whether it failed.</summary>
+    public class SerializationResult : IEnumerable<SerializationMessage>
+    {
+        private readonly List<SerializationMessage> messages = new List<SerializationMessage>();
+
+        /// <summary>Set by a message that stops the read or write; the serializers then do no more.</summary>
+        public bool Failed { get; set; }
+
+        public ReadOnlyCollection<SerializationMessage> Messages { get { return this.messages.AsReadOnly(); } }
+
+        public void AddMessage(SerializationMessage message)
+        {
+            if (message == null) throw new ArgumentNullException("message");
+            this.messages.Add(message);
+        }
+
+        public IEnumerator<SerializationMessage> GetEnumerator()
+        {
+            return this.messages.GetEnumerator();
+        }
+
+        System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator()
+        {
+            return this.GetEnumerator();
+        }
+    }
+
+    /// <summary>What a read or write works with: the serializer directory, the file and the result to report into.</summary>
     public class SerializationContext
     {
         public SerializationContext(DomainXmlSerializerDirectory directory, string location, SerializationResult result)
         {
+            if (directory == null) throw new ArgumentNullException("directory");
+            if (result == null) throw new ArgumentNullException("result");
             this.Directory = directory;
             this.Location = location;
             this.Result = result;
@@ -26,10 +92,18 @@ namespace Microsoft.VisualStudio.Modeling
         public bool WriteOptionalPropertiesWithDefaultValue { get; set; }
     }
 
+    /// <summary>The serializers of the loaded domain classes, keyed by domain class Id.</summary>
     public class DomainXmlSerializerDirectory
     {
         private readonly Dictionary<Guid, DomainClassXmlSerializer> serializers = new Dictionary<Guid, DomainClassXmlSerializer>();
 
+        public void AddSerializer(Guid domainClassId, DomainClassXmlSerializer serializer)
+        {
+            if (serializer == null) throw new ArgumentNullException("serializer");
+            this.serializers.Add(domainClassId, serializer);
+        }
+
+        /// <summary>The serializer of the class, or null when none is registered.</summary>
         public DomainClassXmlSerializer GetSerializer(Guid domainClassId)
         {
             DomainClassXmlSerializer serializer;
@@ -37,110 +111,120 @@ namespace Microsoft.VisualStudio.Modeling
         }
     }
 
+    /// <summary>What only the root element of a file carries: its schema namespace and version.</summary>
     public class RootElementSettings
     {
         public string SchemaTargetNamespace { get; set; }
         public Version Version { get; set; }
     }
 
-    public class MonikerKey
-    {
-        public MonikerKey(string key, Guid relationshipDomainClassId, Guid targetDomainClassId, Store store)
-        {
-        }
-    }
-
-    public class Moniker
-    {
-        public Moniker(MonikerKey key, Store store)
-        {
-        }
-
-        public string Location { get; set; }
-        public int Line { get; set; }
-        public int Column { get; set; }
-    }
-
-    public interface IMonikerResolver
-    {
-    }
-
-    public class SimpleMonikerResolver : IMonikerResolver
-    {
-        public void ProcessAddedElement(ModelElement element)
-        {
-        }
-
-        public void Reset()
-        {
-        }
-
-        public static bool IsFullyQualified(string monikerString)
-        {
-            return false;
-        }
-    }
-
-    public class AmbiguousMonikerException : Exception
-    {
-        public string Moniker { get; private set; }
-        public ModelElement Element { get; private set; }
-    }
-
     public static class SerializationUtilities
     {
+        /// <summary>
+        /// Moves past the current node: a start tag with all its content, or an end tag. The reader then stands on the
+        /// next start or end tag (text, comments and white space between them are passed over).
+        /// </summary>
         public static void Skip(XmlReader reader)
         {
+            if (reader == null) throw new ArgumentNullException("reader");
+            if (reader.EOF) return;
+            if (reader.NodeType == XmlNodeType.Element)
+                reader.Skip();
+            else
+                reader.Read();
+            MoveToTag(reader);
         }
 
+        /// <summary>Moves from a start tag to its first child element, or to its end tag when it has none.</summary>
         public static void SkipToFirstChild(XmlReader reader)
         {
+            if (reader == null) throw new ArgumentNullException("reader");
+            reader.Read();
+            MoveToTag(reader);
         }
 
+        private static void MoveToTag(XmlReader reader)
+        {
+            while (!reader.EOF && reader.NodeType != XmlNodeType.Element && reader.NodeType != XmlNodeType.EndElement)
+                reader.Read();
+        }
+
+        /// <summary>Converts an attribute's text to the property's type; false when it cannot be converted.</summary>
         public static bool TryGetValue<T>(SerializationContext serializationContext, string value, out T result)
         {
             result = default(T);
-            return false;
+            if (value == null) return false;
+            try
+            {
+                result = (T)TypeDescriptor.GetConverter(typeof(T)).ConvertFromInvariantString(value);
+                return true;
+            }
+            catch (Exception)
+            {
+                // Type converters report a bad text with various exception types (some wrap a FormatException in a plain Exception).
+                return false;
+            }
         }
 
+        /// <summary>Writes the XML namespace declarations of the domain models. The WelraVio model names no XML namespace, so there is none to write.</summary>
         public static void WriteDomainModelNamespaces(DomainXmlSerializerDirectory directory, XmlWriter writer, string targetNamespace)
         {
         }
 
+        /// <summary>A name that tells the element to a user: its name property, or its class and Id.</summary>
         public static string GetElementName(ModelElement element)
         {
-            return null;
+            if (element == null) throw new ArgumentNullException("element");
+            DomainPropertyInfo nameProperty = element.GetDomainClass().NameDomainProperty;
+            string name = nameProperty != null ? nameProperty.GetValue(element) as string : null;
+            return string.IsNullOrEmpty(name) ? element.GetDomainClass().Name + " " + element.Id.ToString("D", CultureInfo.InvariantCulture) : name;
         }
-    }
 
-    public abstract class DomainClassXmlSerializer
-    {
-        public virtual void Reset() { }
-        public virtual string XmlTagName { get { return string.Empty; } }
-        public virtual string MonikerTagName { get { return string.Empty; } }
-        public virtual string MonikerAttributeName { get { return string.Empty; } }
-        public virtual void Read(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
-        protected virtual void ReadPropertiesFromAttributes(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
-        protected virtual void ReadElements(SerializationContext serializationContext, ModelElement element, XmlReader reader) { }
-        public virtual ModelElement TryCreateInstance(SerializationContext serializationContext, XmlReader reader, Partition partition) { return null; }
-        protected virtual ModelElement CreateInstance(SerializationContext serializationContext, XmlReader reader, Partition partition) { return null; }
-        public virtual Moniker TryCreateMonikerInstance(SerializationContext serializationContext, XmlReader reader, ModelElement sourceRolePlayer, Guid relDomainClassId, Partition partition) { return null; }
-        protected virtual Moniker CreateMonikerInstance(SerializationContext serializationContext, XmlReader reader, ModelElement sourceRolePlayer, Guid relDomainClassId, Partition partition) { return null; }
-        public virtual void WriteMoniker(SerializationContext serializationContext, ModelElement element, XmlWriter writer, ModelElement sourceRolePlayer, DomainRelationshipXmlSerializer relSerializer) { }
-        public void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { this.Write(serializationContext, element, writer, null); }
-        public virtual void Write(SerializationContext serializationContext, ModelElement element, XmlWriter writer, RootElementSettings rootElementSettings) { }
-        protected virtual void WritePropertiesAsAttributes(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
-        protected virtual void WriteElements(SerializationContext serializationContext, ModelElement element, XmlWriter writer) { }
-        public virtual string CalculateQualifiedName(DomainXmlSerializerDirectory directory, ModelElement element) { return null; }
-        public virtual string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element) { return string.Empty; }
-    }
-
-    public abstract class DomainRelationshipXmlSerializer : DomainClassXmlSerializer
-    {
-        public virtual ElementLink TryCreateDerivedInstance(SerializationContext serializationContext, XmlReader reader, Partition partition) { return null; }
-        public virtual Moniker MonikerizeReference(SerializationContext serializationContext, ModelElement sourceElement, Guid domainClassId, string monikerString, Store store) { return null; }
-        public virtual string SerializeReference(SerializationContext serializationContext, ModelElement sourceElement, ModelElement targetElement) { return null; }
-        public virtual bool SerializesId { get { return false; } }
-        public virtual bool UsesFullForm { get { return false; } }
+        /// <summary>
+        /// Ends a load: every link role given only as a moniker is resolved, through the resolver of the target class's
+        /// domain model, to the element it names. A moniker that names nothing is reported; such a link, and a link read
+        /// without a role player at all (reported as dangling when it was read), is deleted.
+        /// </summary>
+        public static void ResolveMonikers(SerializationContext serializationContext, Store store, IDictionary<Guid, IMonikerResolver> resolvers)
+        {
+            if (serializationContext == null) throw new ArgumentNullException("serializationContext");
+            if (store == null) throw new ArgumentNullException("store");
+            if (resolvers == null) throw new ArgumentNullException("resolvers");
+            IMonikerResolver resolver;
+            foreach (ModelElement element in store.ElementDirectory.AllElements)
+            {
+                if (resolvers.TryGetValue(element.GetDomainClass().DomainModel.Id, out resolver) && resolver is SimpleMonikerResolver)
+                    ((SimpleMonikerResolver)resolver).ProcessAddedElement(element);
+            }
+            foreach (ModelElement element in store.ElementDirectory.AllElements)
+            {
+                ElementLink link = element as ElementLink;
+                if (link == null) continue;
+                foreach (DomainRoleInfo role in link.DomainRelationship.DomainRoles)
+                {
+                    if (link.GetRolePlayer(role) != null) continue;
+                    Moniker moniker = link.RolePlayerMonikers[role.Ordinal];
+                    ModelElement rolePlayer = null;
+                    if (moniker != null)
+                    {
+                        DomainClassInfo targetClass = store.DomainDataDirectory.GetDomainClass(moniker.MonikerKey.DomainClassId);
+                        if (resolvers.TryGetValue(targetClass.DomainModel.Id, out resolver) && resolver != null)
+                            rolePlayer = resolver.ResolveMoniker(moniker);
+                        if (rolePlayer == null)
+                        {
+                            serializationContext.Result.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "UnresolvedMoniker",
+                                string.Format(CultureInfo.CurrentCulture, "The reference '{0}' names no {1} in the store; the {2} link is dropped.", moniker.MonikerKey.Key, targetClass.Name, link.GetDomainClass().Name),
+                                moniker.Location, moniker.Line, moniker.Column));
+                        }
+                    }
+                    if (rolePlayer == null)
+                    {
+                        link.Delete();
+                        break;
+                    }
+                    link.SetRolePlayer(role, rolePlayer);
+                }
+            }
+        }
     }
 }
