@@ -13,15 +13,11 @@ namespace Microsoft.VisualStudio.Modeling
         {
             if (key == null) throw new ArgumentNullException("key");
             this.Key = key;
-            this.DomainRelationshipId = relationshipDomainClassId;
             this.DomainClassId = targetDomainClassId;
-            this.Store = store;
         }
 
         public string Key { get; private set; }
-        public Guid DomainRelationshipId { get; private set; }
         public Guid DomainClassId { get; private set; }
-        public Store Store { get; private set; }
     }
 
     /// <summary>A reference read from a file, with the place it was read from; it is resolved once loading ends.</summary>
@@ -31,19 +27,12 @@ namespace Microsoft.VisualStudio.Modeling
         {
             if (key == null) throw new ArgumentNullException("key");
             this.MonikerKey = key;
-            this.Store = store;
         }
 
         public MonikerKey MonikerKey { get; private set; }
-        public Store Store { get; private set; }
         public string Location { get; set; }
         public int Line { get; set; }
         public int Column { get; set; }
-
-        public override string ToString()
-        {
-            return this.MonikerKey.Key;
-        }
     }
 
     /// <summary>Finds the element a moniker names.</summary>

@@ -5,7 +5,6 @@ namespace Microsoft.VisualStudio.Modeling
 {
     using System;
     using System.Collections.Generic;
-    using System.Collections.ObjectModel;
     using System.ComponentModel;
     using System.Globalization;
     using System.Xml;
@@ -54,8 +53,6 @@ namespace Microsoft.VisualStudio.Modeling
 
         /// <summary>Set by a message that stops the read or write; the serializers then do no more.</summary>
         public bool Failed { get; set; }
-
-        public ReadOnlyCollection<SerializationMessage> Messages { get { return this.messages.AsReadOnly(); } }
 
         public void AddMessage(SerializationMessage message)
         {
