@@ -33,6 +33,9 @@ namespace SOLVETRO.WelraVio
 			directory.AddSerializer(ElementReferencesTargetElement.DomainClassId, new ElementReferencesTargetElementSerializer());
 			directory.AddSerializer(PartShape.DomainClassId, new PartShapeSerializer());
 			directory.AddSerializer(StopEventShape.DomainClassId, new StopEventShapeSerializer());
+			directory.AddSerializer(StartEventShape.DomainClassId, new StartEventShapeSerializer());
+			directory.AddSerializer(FlowConnector.DomainClassId, new FlowConnectorSerializer());
+			directory.AddSerializer(WelraVioDiagram.DomainClassId, new WelraVioDiagramSerializer());
 		}
 	}
 	#endregion

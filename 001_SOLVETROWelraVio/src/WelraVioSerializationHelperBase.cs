@@ -6,6 +6,7 @@ namespace SOLVETRO.WelraVio
 	using System.Text;
 	using System.Xml;
 	using Microsoft.VisualStudio.Modeling;
+	using Microsoft.VisualStudio.Modeling.Diagrams;
 
 	#region WelraVioSerializationHelperBase class
 	/// <summary>
@@ -122,6 +123,104 @@ namespace SOLVETRO.WelraVio
 			}
 			if (!serializationResult.Failed)
 				File.WriteAllBytes(fileName, stream.ToArray());
+		}
+
+		/// <summary>
+		/// Loads the diagram of a board from its diagram file (the designer keeps it beside the model file, as
+		/// "&lt;file&gt;.diagram") in a serialization transaction. Without a file, the board gets a new diagram with a shape for
+		/// each of its elements and flows. When the result failed (or the file shows another board), null is returned.
+		/// </summary>
+		/// <param name="serializationResult">Receives the messages.</param>
+		/// <param name="partition">The partition the board is in.</param>
+		/// <param name="diagramFileName">The diagram file to load.</param>
+		/// <param name="modelRoot">The board the diagram presents.</param>
+		public virtual WelraVioDiagram LoadDiagram(SerializationResult serializationResult, Partition partition, string diagramFileName, Board modelRoot)
+		{
+			if (serializationResult == null) throw new ArgumentNullException("serializationResult");
+			if (partition == null) throw new ArgumentNullException("partition");
+			if (diagramFileName == null) throw new ArgumentNullException("diagramFileName");
+			if (modelRoot == null) throw new ArgumentNullException("modelRoot");
+			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), diagramFileName, serializationResult);
+			WelraVioDiagram diagram = null;
+			using (Transaction transaction = partition.Store.TransactionManager.BeginTransaction("Load diagram from " + diagramFileName, true))
+			{
+				if (File.Exists(diagramFileName))
+				{
+					try
+					{
+						using (XmlReader reader = XmlReader.Create(diagramFileName))
+						{
+							reader.MoveToContent();
+							DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(WelraVioDiagram.DomainClassId);
+							diagram = serializer.TryCreateInstance(serializationContext, reader, partition) as WelraVioDiagram;
+							if (diagram != null)
+							{
+								serializer.Read(serializationContext, diagram, reader);
+							}
+							else if (!serializationResult.Failed)
+							{
+								WelraVioSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
+								serializationResult.Failed = true;
+							}
+						}
+					}
+					catch (XmlException ex)
+					{
+						serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "XmlError", ex.Message, diagramFileName, ex.LineNumber, ex.LinePosition));
+						serializationResult.Failed = true;
+					}
+					if (diagram != null && !serializationResult.Failed && diagram.ModelElement != modelRoot)
+					{
+						serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "DiagramMismatch", "The diagram does not show the board " + modelRoot.Name + ".", diagramFileName, 0, 0));
+						serializationResult.Failed = true;
+					}
+				}
+				else
+				{
+					diagram = new WelraVioDiagram(partition);
+					diagram.Associate(modelRoot);
+					foreach (Element element in modelRoot.Element)
+					{
+						Diagram.FixUpDiagram(modelRoot, element);
+					}
+					foreach (Element element in modelRoot.Element)
+					{
+						foreach (ElementReferencesTargetElement flow in ElementReferencesTargetElement.GetLinksToTargetElement(element))
+						{
+							Diagram.FixUpDiagram(modelRoot, flow);
+						}
+					}
+				}
+				if (!serializationResult.Failed)
+				{
+					transaction.Commit();
+				}
+			}
+			return serializationResult.Failed ? null : diagram;
+		}
+
+		/// <summary>
+		/// Saves a diagram to its diagram file. The messages are reported into the result; when it failed, the file is not written.
+		/// </summary>
+		/// <param name="serializationResult">Receives the messages.</param>
+		/// <param name="diagram">The diagram to save.</param>
+		/// <param name="diagramFileName">The diagram file to write.</param>
+		public virtual void SaveDiagram(SerializationResult serializationResult, WelraVioDiagram diagram, string diagramFileName)
+		{
+			if (serializationResult == null) throw new ArgumentNullException("serializationResult");
+			if (diagram == null) throw new ArgumentNullException("diagram");
+			if (diagramFileName == null) throw new ArgumentNullException("diagramFileName");
+			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), diagramFileName, serializationResult);
+			MemoryStream stream = new MemoryStream();
+			XmlWriterSettings settings = new XmlWriterSettings();
+			settings.Indent = true;
+			settings.Encoding = new UTF8Encoding(false);
+			using (XmlWriter writer = XmlWriter.Create(stream, settings))
+			{
+				serializationContext.Directory.GetSerializer(diagram.GetDomainClass().Id).Write(serializationContext, diagram, writer, new RootElementSettings());
+			}
+			if (!serializationResult.Failed)
+				File.WriteAllBytes(diagramFileName, stream.ToArray());
 		}
 
 		/// <summary>

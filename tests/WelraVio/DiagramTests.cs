@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Microsoft.VisualStudio.Modeling;
 using Microsoft.VisualStudio.Modeling.Diagrams;
@@ -134,6 +135,53 @@ namespace Tests.WelraVio
                 Assert.Same(f.ShapeOf<PartShape>(f.Part), connector.FromShape);
                 Assert.Same(f.ShapeOf<PartShape>(other), connector.ToShape);
             }
+        }
+
+        [Fact]
+        public void A_diagram_saved_beside_its_model_loads_back_with_the_same_shapes_bounds_and_connectors()
+        {
+            string modelFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".welravio");
+            string diagramFile = modelFile + ".diagram";
+            try
+            {
+                string[] saved;
+                using (Fixture f = new Fixture())
+                {
+                    f.Change("Move", delegate { f.ShapeOf<PartShape>(f.Part).AbsoluteBounds = new RectangleD(4.25, 3, 2, 1.5); });
+                    SerializationResult result = new SerializationResult();
+                    WelraVioSerializationHelper.Instance.SaveModel(result, f.Board, modelFile);
+                    WelraVioSerializationHelper.Instance.SaveDiagram(result, f.Diagram, diagramFile);
+                    Assert.False(result.Failed);
+                    saved = Describe(f.Diagram);
+                }
+                using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+                {
+                    SerializationResult result = new SerializationResult();
+                    Board board = WelraVioSerializationHelper.Instance.LoadModel(result, store.DefaultPartition, modelFile);
+                    WelraVioDiagram diagram = WelraVioSerializationHelper.Instance.LoadDiagram(result, store.DefaultPartition, diagramFile, board);
+                    Assert.Empty(result);
+                    Assert.Same(board, diagram.ModelElement);
+                    Assert.Equal(saved, Describe(diagram));
+                    Assert.Equal("Adder", Text(diagram.NestedChildShapes.OfType<PartShape>().Single(), "NameDecorator"));
+                }
+            }
+            finally
+            {
+                File.Delete(modelFile);
+                File.Delete(diagramFile);
+            }
+        }
+
+        /// <summary>Each shape of the diagram: kind, Id, the element it presents, bounds, and for a connector its two end shapes.</summary>
+        private static string[] Describe(Diagram diagram)
+        {
+            return diagram.NestedChildShapes.Select(shape =>
+            {
+                BinaryLinkShape connector = shape as BinaryLinkShape;
+                RectangleD b = shape.AbsoluteBounds;
+                return string.Join(" ", shape.GetType().Name, shape.Id, shape.ModelElement.Id, b.Left, b.Top, b.Width, b.Height,
+                    connector != null ? connector.FromShape.Id + " " + connector.ToShape.Id : "");
+            }).ToArray();
         }
     }
 }

@@ -166,7 +166,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         protected virtual StyleSet ClassStyleSet { get { return null; } }
 
         /// <summary>The shape's bounds on its diagram (undoable).</summary>
-        public RectangleD AbsoluteBounds
+        public virtual RectangleD AbsoluteBounds
         {
             get { return this.absoluteBounds; }
             set
@@ -304,6 +304,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         {
         }
 
+        /// <summary>The Ids of the end shapes read from a file, until the diagram's shapes have all been read.</summary>
+        internal Guid[] PendingEnds;
+
         public NodeShape FromShape
         {
             get { return this.fromShape; }
@@ -327,11 +330,18 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             this.Store.RecordUndo(delegate { this.fromShape = oldFrom; this.toShape = oldTo; });
             this.fromShape = from;
             this.toShape = to;
-            if (from != null && to != null)
+        }
+
+        /// <summary>Once joined to both ends, the box spanning their centres.</summary>
+        public override RectangleD AbsoluteBounds
+        {
+            get
             {
-                PointD a = from.AbsoluteBounds.Center, b = to.AbsoluteBounds.Center;
-                this.AbsoluteBounds = new RectangleD(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Abs(a.X - b.X), Math.Abs(a.Y - b.Y));
+                if (this.fromShape == null || this.toShape == null) return base.AbsoluteBounds;
+                PointD a = this.fromShape.AbsoluteBounds.Center, b = this.toShape.AbsoluteBounds.Center;
+                return new RectangleD(Math.Min(a.X, b.X), Math.Min(a.Y, b.Y), Math.Abs(a.X - b.X), Math.Abs(a.Y - b.Y));
             }
+            set { base.AbsoluteBounds = value; }
         }
 
         protected void SetDecorators(LinkDecorator sourceDecorator, SizeD sourceSize, LinkDecorator targetDecorator, SizeD targetSize, bool flag) { }
