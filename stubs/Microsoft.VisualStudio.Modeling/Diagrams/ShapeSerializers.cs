@@ -32,7 +32,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             {
                 if (parts.Length != 4 || !double.TryParse(parts[i], NumberStyles.Float, CultureInfo.InvariantCulture, out values[i]))
                 {
-                    serializationContext.Result.Failed = true;
+                    Fail(serializationContext, reader, "InvalidPropertyValue", "The bounds '" + bounds + "' are not four numbers.");
                     return;
                 }
             }
@@ -64,7 +64,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
                     continue;
                 Guid? subjectId = ReadMonikerId(serializationContext, reader, shape, PresentationViewsSubject.DomainClassId);
                 if (subjectId == null) return;
-                ModelElement subject = Resolve(serializationContext, shape.Store, subjectId.Value, false);
+                ModelElement subject = Resolve(serializationContext, reader, shape.Store, subjectId.Value, false);
                 if (subject != null) shape.Associate(subject);
                 SerializationUtilities.Skip(reader);
             }
@@ -144,15 +144,26 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             return moniker != null && Guid.TryParse(moniker.MonikerKey.Key, out id) ? id : Guid.Empty;
         }
 
-        internal static ModelElement Resolve(SerializationContext serializationContext, Store store, Guid id, bool shapes)
+        internal static ModelElement Resolve(SerializationContext serializationContext, XmlReader reader, Store store, Guid id, bool shapes)
         {
             ModelElement element = store.ElementDirectory.GetElement(id);
-            if (element == null || (element is ShapeElement) != shapes)
+            if (element == null || (shapes ? !(element is NodeShape) : element is ShapeElement))
             {
-                serializationContext.Result.Failed = true;
+                // An Id the moniker's serializer could not read (Guid.Empty) has been reported by it already.
+                if (id == Guid.Empty) serializationContext.Result.Failed = true;
+                else Fail(serializationContext, reader, "UnresolvedMoniker", "The reference '" + id.ToString("D") + "' names no " + (shapes ? "node shape" : "model element") + " in the store.");
                 return null;
             }
             return element;
+        }
+
+        /// <summary>Reports an error at the reader's place (or the file's) and fails the read.</summary>
+        internal static void Fail(SerializationContext serializationContext, XmlReader reader, string code, string message)
+        {
+            IXmlLineInfo lineInfo = reader as IXmlLineInfo;
+            serializationContext.Result.AddMessage(new SerializationMessage(SerializationMessageKind.Error, code, message, serializationContext.Location,
+                lineInfo != null ? lineInfo.LineNumber : 0, lineInfo != null ? lineInfo.LinePosition : 0));
+            serializationContext.Result.Failed = true;
         }
 
         /// <summary>The serializer of a loaded domain class whose element (or moniker) tag is the given one; shape classes for elements.</summary>
@@ -197,7 +208,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             }
             SerializationUtilities.Skip(reader);
             if (ends.Count != 2)
-                serializationContext.Result.Failed = true;
+                Fail(serializationContext, reader, "InvalidConnector", "A connector names " + ends.Count + " end shapes instead of two.");
             else
                 ((BinaryLinkShape)shape).PendingEnds = ends.ToArray();
             return true;
@@ -230,10 +241,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
                 BinaryLinkShape connector = child as BinaryLinkShape;
                 if (connector != null && connector.PendingEnds != null)
                 {
-                    NodeShape from = Resolve(serializationContext, child.Store, connector.PendingEnds[0], true) as NodeShape;
-                    NodeShape to = Resolve(serializationContext, child.Store, connector.PendingEnds[1], true) as NodeShape;
-                    if (from == null || to == null) serializationContext.Result.Failed = true;
-                    else connector.Connect(from, to);
+                    NodeShape from = Resolve(serializationContext, null, child.Store, connector.PendingEnds[0], true) as NodeShape;
+                    NodeShape to = Resolve(serializationContext, null, child.Store, connector.PendingEnds[1], true) as NodeShape;
+                    if (from != null && to != null) connector.Connect(from, to);
                     connector.PendingEnds = null;
                 }
                 JoinConnectors(serializationContext, child);
