@@ -43,23 +43,18 @@ namespace Microsoft.VisualStudio.Modeling.Design
     {
         public ModelingToolboxItem(string id, int position, string displayName, Bitmap bitmap, string tabNameId, string tabDisplayName, string helpKeyword, string description, ElementGroupPrototype prototype, ICollection<ToolboxItemFilterAttribute> filters)
         {
-            this.Id = id;
-            this.Position = position;
             this.DisplayName = displayName;
             this.Bitmap = bitmap;
-            this.TabNameId = tabNameId;
             this.TabDisplayName = tabDisplayName;
-            this.HelpKeyword = helpKeyword;
             this.Description = description;
             this.Prototype = prototype;
-            this.Filter = filters == null ? new List<ToolboxItemFilterAttribute>() : new List<ToolboxItemFilterAttribute>(filters);
+            this.Filter = filters == null ? new ToolboxItemFilterAttribute[0] : new List<ToolboxItemFilterAttribute>(filters).ToArray();
         }
 
-        public string Id { get; private set; }
-        public int Position { get; private set; }
-        public string TabNameId { get; private set; }
+        /// <summary>The display name of the toolbox tab the item sits on.</summary>
         public string TabDisplayName { get; private set; }
-        public string HelpKeyword { get; private set; }
+
+        /// <summary>The prototype a drop merges into its target (null for a tool that creates no element).</summary>
         public ElementGroupPrototype Prototype { get; private set; }
     }
 }

@@ -366,9 +366,10 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         protected virtual ShapeElement CreateChildShape(ModelElement element) { return null; }
         protected virtual bool ShouldAddShapeForElement(ModelElement element) { return false; }
         public virtual void OnViewMouseEnter(DiagramPointEventArgs pointArgs) { }
-        protected DiagramView ActiveDiagramView { get { return null; } }
+        protected DiagramView ActiveDiagramView { get { return this.ActiveView; } }
+        internal DiagramView ActiveView;
         protected virtual void Dispose(bool disposing) { }
-        public void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo) { }
+        public void DoHitTest(PointD point, DiagramHitTestInfo hitTestInfo) { hitTestInfo.HitTest(this, point); }
 
         /// <summary>
         /// Gives each shape that presents <paramref name="existingParent"/> a child shape for <paramref name="newChild"/>, as its

@@ -45,28 +45,125 @@ namespace Microsoft.VisualStudio.Modeling
         }
     }
 
-    /// <summary>A copy of an element group, detached from the store it was made in.</summary>
+    /// <summary>
+    /// A copy of an element group, detached from the store it was made in: each element and link as its class and property
+    /// values (a link also with the positions of its role players in the group), and which of them are the roots.
+    /// </summary>
     public class ElementGroupPrototype
     {
+        private readonly List<ProtoElementBase> protoElements = new List<ProtoElementBase>();
         private readonly List<ProtoElementBase> rootProtoElements = new List<ProtoElementBase>();
 
         internal ElementGroupPrototype(ElementGroup group)
         {
-            foreach (ModelElement element in group.RootElements)
-                this.rootProtoElements.Add(new ProtoElementBase(element.GetDomainClass().Id));
+            List<ModelElement> elements = new List<ModelElement>(group.ModelElements);
+            foreach (ModelElement root in group.RootElements)
+            {
+                if (!elements.Contains(root)) elements.Add(root);
+            }
+            foreach (ModelElement element in elements)
+                this.protoElements.Add(new ProtoElementBase(element, elements));
+            foreach (ModelElement root in group.RootElements)
+                this.rootProtoElements.Add(this.protoElements[elements.IndexOf(root)]);
         }
 
-        internal IList<ProtoElementBase> RootProtoElements { get { return this.rootProtoElements; } }
+        public ReadOnlyCollection<ProtoElementBase> RootProtoElements { get { return this.rootProtoElements.AsReadOnly(); } }
+
+        /// <summary>
+        /// Creates fresh copies (new ids) of the prototype's elements in the partition, then of the links whose role players
+        /// are both in the prototype; gives a group whose roots are the copies of the roots.
+        /// </summary>
+        internal ElementGroup CreateElements(Partition partition)
+        {
+            ModelElement[] copies = new ModelElement[this.protoElements.Count];
+            for (int i = 0; i < copies.Length; i++)
+            {
+                if (this.protoElements[i].RolePlayers == null) copies[i] = this.protoElements[i].CreateElement(partition, copies);
+            }
+            for (int i = 0; i < copies.Length; i++)
+            {
+                if (this.protoElements[i].RolePlayers != null) copies[i] = this.protoElements[i].CreateElement(partition, copies);
+            }
+            ElementGroup group = new ElementGroup(partition);
+            foreach (ProtoElementBase root in this.rootProtoElements)
+            {
+                ModelElement copy = copies[this.protoElements.IndexOf(root)];
+                if (copy != null) group.RootElements.Add(copy);
+            }
+            return group;
+        }
     }
 
-    /// <summary>An element of a prototype.</summary>
+    /// <summary>An element (or link) of a prototype: its class and property values.</summary>
     public class ProtoElementBase
     {
-        internal ProtoElementBase(Guid domainClassId)
+        private readonly List<PropertyAssignment> propertyValues = new List<PropertyAssignment>();
+
+        internal ProtoElementBase(ModelElement element, IList<ModelElement> groupElements)
         {
-            this.DomainClassId = domainClassId;
+            DomainClassInfo domainClass = element.GetDomainClass();
+            this.DomainClassId = domainClass.Id;
+            for (DomainClassInfo info = domainClass; info != null; info = info.BaseDomainClass)
+            {
+                foreach (DomainPropertyInfo property in info.LocalDomainProperties)
+                    this.propertyValues.Add(new PropertyAssignment(property.Id, property.GetValue(element)));
+            }
+            ElementLink link = element as ElementLink;
+            if (link != null)
+            {
+                this.RolePlayers = new List<KeyValuePair<Guid, int>>();
+                foreach (DomainRoleInfo role in link.DomainRelationship.DomainRoles)
+                    this.RolePlayers.Add(new KeyValuePair<Guid, int>(role.Id, groupElements.IndexOf(link.GetRolePlayer(role))));
+            }
         }
 
         public Guid DomainClassId { get; private set; }
+
+        /// <summary>For a link, each role with the position of its role player in the group (-1: not in it); null for an element.</summary>
+        internal List<KeyValuePair<Guid, int>> RolePlayers { get; private set; }
+
+        /// <summary>Creates a copy through the class's domain model; a link whose role players were not copied gives null.</summary>
+        internal ModelElement CreateElement(Partition partition, ModelElement[] copies)
+        {
+            DomainClassInfo domainClass = partition.Store.DomainDataDirectory.GetDomainClass(this.DomainClassId);
+            DomainModel domainModel = domainClass.DomainModel.DomainModelInstance;
+            PropertyAssignment[] values = this.propertyValues.ToArray();
+            if (this.RolePlayers == null)
+                return domainModel.CreateElement(partition, domainClass.ImplementationClass, values);
+            List<RoleAssignment> roles = new List<RoleAssignment>();
+            foreach (KeyValuePair<Guid, int> role in this.RolePlayers)
+            {
+                if (role.Value < 0 || copies[role.Value] == null) return null;
+                roles.Add(new RoleAssignment(role.Key, copies[role.Value]));
+            }
+            return domainModel.CreateElementLink(partition, domainClass.ImplementationClass, roles.ToArray(), values);
+        }
+    }
+
+    /// <summary>
+    /// The designer's drop of a prototype onto an element (a toolbox item onto a board): asks the target whether it accepts
+    /// each root, then, in one transaction, creates the prototype's elements in the target's partition and relates each root
+    /// to the target.
+    /// </summary>
+    public static class ElementMerge
+    {
+        /// <summary>Merges the prototype into the target; false (and nothing created) when the target refuses a root.</summary>
+        public static bool Merge(ModelElement targetElement, ElementGroupPrototype prototype)
+        {
+            if (targetElement == null) throw new ArgumentNullException("targetElement");
+            if (prototype == null) throw new ArgumentNullException("prototype");
+            foreach (ProtoElementBase root in prototype.RootProtoElements)
+            {
+                if (!targetElement.CanMerge(root, prototype)) return false;
+            }
+            using (Transaction transaction = targetElement.Store.TransactionManager.BeginTransaction("Merge"))
+            {
+                ElementGroup group = prototype.CreateElements(targetElement.Partition);
+                foreach (ModelElement root in group.RootElements)
+                    targetElement.MergeRelate(root, group);
+                transaction.Commit();
+            }
+            return true;
+        }
     }
 }

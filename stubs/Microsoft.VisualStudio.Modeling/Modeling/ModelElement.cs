@@ -138,12 +138,13 @@ namespace Microsoft.VisualStudio.Modeling
             return (TCollection)Activator.CreateInstance(typeof(TCollection), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { this, domainRoleId }, null);
         }
 
-        protected virtual bool CanMerge(ProtoElementBase rootElement, ElementGroupPrototype elementGroupPrototype)
+        /// <summary>Whether a drop of the prototype onto this element is accepted (ElementMerge asks; the base refuses).</summary>
+        protected internal virtual bool CanMerge(ProtoElementBase rootElement, ElementGroupPrototype elementGroupPrototype)
         {
             return false;
         }
 
-        protected virtual void MergeRelate(ModelElement sourceElement, ElementGroup elementGroup)
+        protected internal virtual void MergeRelate(ModelElement sourceElement, ElementGroup elementGroup)
         {
         }
 
