@@ -13,14 +13,7 @@ namespace Microsoft.VisualStudio.Modeling.Design
     {
         public DisplayNameResourceAttribute(string resourceKey, Type resourceOwner, string resourceBaseName)
         {
-            this.ResourceKey = resourceKey;
-            this.ResourceOwner = resourceOwner;
-            this.ResourceBaseName = resourceBaseName;
         }
-
-        public string ResourceKey { get; private set; }
-        public Type ResourceOwner { get; private set; }
-        public string ResourceBaseName { get; private set; }
     }
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
@@ -28,14 +21,7 @@ namespace Microsoft.VisualStudio.Modeling.Design
     {
         public DescriptionResourceAttribute(string resourceKey, Type resourceOwner, string resourceBaseName)
         {
-            this.ResourceKey = resourceKey;
-            this.ResourceOwner = resourceOwner;
-            this.ResourceBaseName = resourceBaseName;
         }
-
-        public string ResourceKey { get; private set; }
-        public Type ResourceOwner { get; private set; }
-        public string ResourceBaseName { get; private set; }
     }
 
     /// <summary>A toolbox item that carries the prototype of the elements it creates.</summary>

@@ -9,7 +9,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     using Microsoft.VisualStudio.Modeling;
 
     /// <summary>The design surface's domain model: the links between model elements and the shapes that show them.</summary>
-    [DomainObjectId("c4f2a5e0-7d1b-4b8e-8a2f-1e3d5b7c9f21")]
     public class CoreDesignSurfaceDomainModel : DomainModel
     {
         public static readonly Guid DomainModelId = new Guid("c4f2a5e0-7d1b-4b8e-8a2f-1e3d5b7c9f21");
@@ -94,8 +93,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         {
         }
 
-        public ModelElement Subject { get { return DomainRoleInfo.GetRolePlayer(this, SubjectDomainRoleId); } }
-
         public PresentationElement Presentation { get { return (PresentationElement)DomainRoleInfo.GetRolePlayer(this, PresentationDomainRoleId); } }
 
         public static LinkedElementCollection<PresentationElement> GetPresentation(ModelElement subject)
@@ -114,7 +111,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     [DomainObjectId("2c9e4f1b-7a3d-4e85-a6b0-d4c3e2f1a0b9")]
     public sealed class ParentShapeContainsNestedChildShapes : ElementLink
     {
-        public static readonly Guid DomainClassId = new Guid("2c9e4f1b-7a3d-4e85-a6b0-d4c3e2f1a0b9");
         public static readonly Guid ParentShapeDomainRoleId = new Guid("f3a2b1c0-9e8d-4c7b-a6f5-0e1d2c3b4a59");
         public static readonly Guid NestedChildShapesDomainRoleId = new Guid("0d9c8b7a-6f5e-4d3c-b2a1-9f8e7d6c5b4a");
 
@@ -122,10 +118,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             : base(partition, roleAssignments, propertyAssignments)
         {
         }
-
-        public ShapeElement ParentShape { get { return (ShapeElement)DomainRoleInfo.GetRolePlayer(this, ParentShapeDomainRoleId); } }
-
-        public ShapeElement NestedChildShapes { get { return (ShapeElement)DomainRoleInfo.GetRolePlayer(this, NestedChildShapesDomainRoleId); } }
     }
 
     public abstract class ShapeElement : PresentationElement
@@ -450,12 +442,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
         public StyleSetResourceId(string prefix, string name)
         {
-            this.Prefix = prefix;
-            this.Name = name;
         }
-
-        public string Prefix { get; private set; }
-        public string Name { get; private set; }
     }
 
     public static class DiagramPens
@@ -501,7 +488,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
     public enum BoundsFixupState
     {
-        ViewFixup,
     }
 
     public abstract class ShapeField

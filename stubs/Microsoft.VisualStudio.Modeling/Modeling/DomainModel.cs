@@ -11,11 +11,9 @@ namespace Microsoft.VisualStudio.Modeling
         protected DomainModel(Store store, Guid domainModelId)
         {
             if (store == null) throw new ArgumentNullException("store");
-            this.Store = store;
             this.Id = domainModelId;
         }
 
-        public Store Store { get; private set; }
         public Guid Id { get; private set; }
 
         protected virtual Type[] GetGeneratedDomainModelTypes()
@@ -83,7 +81,6 @@ namespace Microsoft.VisualStudio.Modeling
     }
 
     /// <summary>The core domain model; it defines no classes of its own here.</summary>
-    [DomainObjectId("6a7e1c1b-2bd0-4a0e-9b5f-0c2f5c7b8d11")]
     public class CoreDomainModel : DomainModel
     {
         public static readonly Guid DomainModelId = new Guid("6a7e1c1b-2bd0-4a0e-9b5f-0c2f5c7b8d11");
@@ -139,10 +136,7 @@ namespace Microsoft.VisualStudio.Modeling
     {
         public DomainModelOwnerAttribute(Type domainModelType)
         {
-            this.DomainModelType = domainModelType;
         }
-
-        public Type DomainModelType { get; private set; }
     }
 
     /// <summary>Marks the domain property that is an element's name.</summary>

@@ -15,10 +15,7 @@ namespace Microsoft.VisualStudio.Modeling
         public ElementGroup(Partition partition)
         {
             if (partition == null) throw new ArgumentNullException("partition");
-            this.Partition = partition;
         }
-
-        public Partition Partition { get; private set; }
 
         internal IList<ModelElement> RootElements { get { return this.rootElements; } }
 

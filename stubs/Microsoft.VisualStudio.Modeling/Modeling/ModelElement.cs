@@ -211,7 +211,7 @@ namespace Microsoft.VisualStudio.Modeling
                 oldRolePlayer.Links.Remove(this);
             this.AttachRolePlayers();
             if (oldRolePlayer != null)
-                this.Store.RuleManager.RaiseRolePlayerChanged(this, role, oldRolePlayer, rolePlayer);
+                this.Store.RuleManager.RaiseRolePlayerChanged(this, rolePlayer);
         }
 
         internal void AttachRolePlayers()
@@ -320,30 +320,11 @@ namespace Microsoft.VisualStudio.Modeling
 
         public T this[int index] { get { return this.Items[index]; } }
 
-        public bool Contains(T item)
-        {
-            return this.Items.Contains(item);
-        }
-
         /// <summary>Links the item to the source element with a new link of the role's relationship.</summary>
         public void Add(T item)
         {
             if (item == null) throw new ArgumentNullException("item");
             this.sourceRole.CreateLink(this.sourceElement, item);
-        }
-
-        /// <summary>Deletes the (first) link between the source element and the item.</summary>
-        public bool Remove(T item)
-        {
-            foreach (ElementLink link in DomainRoleInfo.GetElementLinks<ElementLink>(this.sourceElement, this.sourceRole.Id))
-            {
-                if (link.GetRolePlayer(this.sourceRole.OppositeDomainRole) == item)
-                {
-                    link.Delete();
-                    return true;
-                }
-            }
-            return false;
         }
 
         public IEnumerator<T> GetEnumerator()

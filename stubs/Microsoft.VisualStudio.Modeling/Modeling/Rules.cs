@@ -67,33 +67,25 @@ namespace Microsoft.VisualStudio.Modeling
 
     public class ElementPropertyChangedEventArgs : EventArgs
     {
-        public ElementPropertyChangedEventArgs(ModelElement modelElement, DomainPropertyInfo domainProperty, object oldValue, object newValue)
+        public ElementPropertyChangedEventArgs(ModelElement modelElement, DomainPropertyInfo domainProperty)
         {
             this.ModelElement = modelElement;
             this.DomainProperty = domainProperty;
-            this.OldValue = oldValue;
-            this.NewValue = newValue;
         }
 
         public ModelElement ModelElement { get; private set; }
         public DomainPropertyInfo DomainProperty { get; private set; }
-        public object OldValue { get; private set; }
-        public object NewValue { get; private set; }
     }
 
     public class RolePlayerChangedEventArgs : EventArgs
     {
-        public RolePlayerChangedEventArgs(ElementLink elementLink, DomainRoleInfo domainRole, ModelElement oldRolePlayer, ModelElement newRolePlayer)
+        public RolePlayerChangedEventArgs(ElementLink elementLink, ModelElement newRolePlayer)
         {
             this.ElementLink = elementLink;
-            this.DomainRole = domainRole;
-            this.OldRolePlayer = oldRolePlayer;
             this.NewRolePlayer = newRolePlayer;
         }
 
         public ElementLink ElementLink { get; private set; }
-        public DomainRoleInfo DomainRole { get; private set; }
-        public ModelElement OldRolePlayer { get; private set; }
         public ModelElement NewRolePlayer { get; private set; }
     }
 
@@ -136,15 +128,15 @@ namespace Microsoft.VisualStudio.Modeling
             this.Raise<AddRule>(element, delegate(AddRule rule) { rule.ElementAdded(e); });
         }
 
-        internal void RaisePropertyChanged(ModelElement element, DomainPropertyInfo property, object oldValue, object newValue)
+        internal void RaisePropertyChanged(ModelElement element, DomainPropertyInfo property)
         {
-            ElementPropertyChangedEventArgs e = new ElementPropertyChangedEventArgs(element, property, oldValue, newValue);
+            ElementPropertyChangedEventArgs e = new ElementPropertyChangedEventArgs(element, property);
             this.Raise<ChangeRule>(element, delegate(ChangeRule rule) { rule.ElementPropertyChanged(e); });
         }
 
-        internal void RaiseRolePlayerChanged(ElementLink link, DomainRoleInfo role, ModelElement oldRolePlayer, ModelElement newRolePlayer)
+        internal void RaiseRolePlayerChanged(ElementLink link, ModelElement newRolePlayer)
         {
-            RolePlayerChangedEventArgs e = new RolePlayerChangedEventArgs(link, role, oldRolePlayer, newRolePlayer);
+            RolePlayerChangedEventArgs e = new RolePlayerChangedEventArgs(link, newRolePlayer);
             this.Raise<RolePlayerChangeRule>(link, delegate(RolePlayerChangeRule rule) { rule.RolePlayerChanged(e); });
         }
 

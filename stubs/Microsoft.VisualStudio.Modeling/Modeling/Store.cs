@@ -24,7 +24,6 @@ namespace Microsoft.VisualStudio.Modeling
 
         public Store(IServiceProvider serviceProvider, params Type[] domainModelTypes)
         {
-            this.ServiceProvider = serviceProvider;
             this.domainDataDirectory = new DomainDataDirectory(this);
             this.defaultPartition = new Partition(this);
             this.elementFactory = new ElementFactory(this);
@@ -35,8 +34,6 @@ namespace Microsoft.VisualStudio.Modeling
                 this.LoadDomainModels(domainModelTypes);
             }
         }
-
-        internal IServiceProvider ServiceProvider { get; private set; }
 
         public Partition DefaultPartition { get { return this.defaultPartition; } }
         public ElementFactory ElementFactory { get { return this.elementFactory; } }
@@ -103,10 +100,7 @@ namespace Microsoft.VisualStudio.Modeling
 
         public void Dispose()
         {
-            this.IsDisposed = true;
         }
-
-        internal bool IsDisposed { get; private set; }
     }
 
     /// <summary>A part of the store; this stand-in has one, the default partition.</summary>

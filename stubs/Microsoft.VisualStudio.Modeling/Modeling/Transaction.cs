@@ -18,8 +18,6 @@ namespace Microsoft.VisualStudio.Modeling
         /// <summary>The innermost open transaction, or null.</summary>
         public Transaction CurrentTransaction { get; internal set; }
 
-        public bool InTransaction { get { return this.CurrentTransaction != null; } }
-
         public Transaction BeginTransaction(string description)
         {
             return this.BeginTransaction(description, false);
@@ -28,7 +26,7 @@ namespace Microsoft.VisualStudio.Modeling
         /// <summary>Opens a transaction, nested in the current one if there is one; isSerializing marks a load or save.</summary>
         public Transaction BeginTransaction(string description, bool isSerializing)
         {
-            Transaction transaction = new Transaction(this.store, this.CurrentTransaction, description, isSerializing);
+            Transaction transaction = new Transaction(this.store, this.CurrentTransaction, isSerializing);
             this.CurrentTransaction = transaction;
             return transaction;
         }
@@ -44,16 +42,14 @@ namespace Microsoft.VisualStudio.Modeling
         private readonly TransactionContext context = new TransactionContext();
         private readonly bool isSerializing;
 
-        internal Transaction(Store store, Transaction parent, string description, bool isSerializing)
+        internal Transaction(Store store, Transaction parent, bool isSerializing)
         {
             this.store = store;
             this.parent = parent;
-            this.Name = description;
             this.isSerializing = isSerializing;
             this.IsActive = true;
         }
 
-        public string Name { get; private set; }
         public bool IsActive { get; private set; }
 
         public Transaction TopLevelTransaction

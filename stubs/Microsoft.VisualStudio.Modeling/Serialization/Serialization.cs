@@ -12,7 +12,6 @@ namespace Microsoft.VisualStudio.Modeling
     /// <summary>How serious a serialization message is.</summary>
     public enum SerializationMessageKind
     {
-        Info,
         Warning,
         Error,
     }

@@ -9,7 +9,6 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
     public enum ValidationState
     {
-        Disabled,
         Enabled,
     }
 
@@ -43,38 +42,21 @@ namespace Microsoft.VisualStudio.Modeling.Validation
         public ValidationCategories Categories { get; private set; }
     }
 
-    /// <summary>What a validation pass logged: a description, a code and the elements it is about.</summary>
+    /// <summary>An error a validation pass logged.</summary>
     public class ValidationMessage
     {
-        internal ValidationMessage(string description, string code, ModelElement[] elements)
-        {
-            this.Description = description;
-            this.Code = code;
-            this.Elements = new ReadOnlyCollection<ModelElement>(elements ?? new ModelElement[0]);
-        }
-
-        public string Description { get; private set; }
-        public string Code { get; private set; }
-        public ReadOnlyCollection<ModelElement> Elements { get; private set; }
     }
 
-    /// <summary>The context of one validation pass: the categories it runs for and the errors logged to it.</summary>
+    /// <summary>The context of one validation pass: the errors logged to it.</summary>
     public class ValidationContext
     {
         private readonly List<ValidationMessage> errors = new List<ValidationMessage>();
-
-        internal ValidationContext(ValidationCategories categories)
-        {
-            this.Categories = categories;
-        }
-
-        public ValidationCategories Categories { get; private set; }
 
         public ReadOnlyCollection<ValidationMessage> Errors { get { return this.errors.AsReadOnly(); } }
 
         public void LogError(string description, string code, params ModelElement[] elements)
         {
-            this.errors.Add(new ValidationMessage(description, code, elements));
+            this.errors.Add(new ValidationMessage());
         }
     }
 
@@ -94,7 +76,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
         public ValidationContext Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
         {
             if (elements == null) throw new ArgumentNullException("elements");
-            ValidationContext context = new ValidationContext(categories);
+            ValidationContext context = new ValidationContext();
             foreach (ModelElement element in elements)
             {
                 ValidationStateAttribute state = (ValidationStateAttribute)Attribute.GetCustomAttribute(element.GetType(), typeof(ValidationStateAttribute), true);
