@@ -28,17 +28,6 @@ namespace SOLVETRO.WelraVio
 
 		/// <summary>
 		/// Constructor
-		/// Creates a BoardHasElements link in the same Partition as the given Board
-		/// </summary>
-		/// <param name="source">Board to use as the source of the relationship.</param>
-		/// <param name="target">Element to use as the target of the relationship.</param>
-		public BoardHasElements(Board source, Element target)
-			: base((source != null ? source.Partition : null), new RoleAssignment[]{new RoleAssignment(BoardHasElements.BoardDomainRoleId, source), new RoleAssignment(BoardHasElements.ElementDomainRoleId, target)}, null)
-		{
-		}
-
-		/// <summary>
-		/// Constructor
 		/// </summary>
 		/// <param name="partition">Partition where new link is to be created.</param>
 		/// <param name="roleAssignments">List of relationship role assignments.</param>
