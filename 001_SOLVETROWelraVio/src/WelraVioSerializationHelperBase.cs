@@ -69,29 +69,7 @@ namespace SOLVETRO.WelraVio
 			Board board = null;
 			using (Transaction transaction = partition.Store.TransactionManager.BeginTransaction("Load model from " + fileName, true))
 			{
-				try
-				{
-					using (XmlReader reader = XmlReader.Create(fileName))
-					{
-						reader.MoveToContent();
-						DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(Board.DomainClassId);
-						board = serializer.TryCreateInstance(serializationContext, reader, partition) as Board;
-						if (board != null)
-						{
-							serializationContext.Directory.GetSerializer(board.GetDomainClass().Id).Read(serializationContext, board, reader);
-						}
-						else if (!serializationResult.Failed)
-						{
-							WelraVioSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
-							serializationResult.Failed = true;
-						}
-					}
-				}
-				catch (XmlException ex)
-				{
-					serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "XmlError", ex.Message, fileName, ex.LineNumber, ex.LinePosition));
-					serializationResult.Failed = true;
-				}
+				board = ReadRoot(serializationContext, partition, Board.DomainClassId) as Board;
 				if (!serializationResult.Failed)
 				{
 					SerializationUtilities.ResolveMonikers(serializationContext, partition.Store, this.GetMonikerResolvers(partition.Store));
@@ -112,17 +90,7 @@ namespace SOLVETRO.WelraVio
 			if (serializationResult == null) throw new ArgumentNullException("serializationResult");
 			if (modelRoot == null) throw new ArgumentNullException("modelRoot");
 			if (fileName == null) throw new ArgumentNullException("fileName");
-			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), fileName, serializationResult);
-			MemoryStream stream = new MemoryStream();
-			XmlWriterSettings settings = new XmlWriterSettings();
-			settings.Indent = true;
-			settings.Encoding = new UTF8Encoding(false);
-			using (XmlWriter writer = XmlWriter.Create(stream, settings))
-			{
-				serializationContext.Directory.GetSerializer(modelRoot.GetDomainClass().Id).Write(serializationContext, modelRoot, writer, new RootElementSettings());
-			}
-			if (!serializationResult.Failed)
-				File.WriteAllBytes(fileName, stream.ToArray());
+			WriteRoot(serializationResult, modelRoot, fileName);
 		}
 
 		/// <summary>
@@ -146,29 +114,7 @@ namespace SOLVETRO.WelraVio
 			{
 				if (File.Exists(diagramFileName))
 				{
-					try
-					{
-						using (XmlReader reader = XmlReader.Create(diagramFileName))
-						{
-							reader.MoveToContent();
-							DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(WelraVioDiagram.DomainClassId);
-							diagram = serializer.TryCreateInstance(serializationContext, reader, partition) as WelraVioDiagram;
-							if (diagram != null)
-							{
-								serializer.Read(serializationContext, diagram, reader);
-							}
-							else if (!serializationResult.Failed)
-							{
-								WelraVioSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
-								serializationResult.Failed = true;
-							}
-						}
-					}
-					catch (XmlException ex)
-					{
-						serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "XmlError", ex.Message, diagramFileName, ex.LineNumber, ex.LinePosition));
-						serializationResult.Failed = true;
-					}
+					diagram = ReadRoot(serializationContext, partition, WelraVioDiagram.DomainClassId) as WelraVioDiagram;
 					if (diagram != null && !serializationResult.Failed && diagram.ModelElement != modelRoot)
 					{
 						serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "DiagramMismatch", "The diagram does not show the board " + modelRoot.Name + ".", diagramFileName, 0, 0));
@@ -210,17 +156,58 @@ namespace SOLVETRO.WelraVio
 			if (serializationResult == null) throw new ArgumentNullException("serializationResult");
 			if (diagram == null) throw new ArgumentNullException("diagram");
 			if (diagramFileName == null) throw new ArgumentNullException("diagramFileName");
-			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), diagramFileName, serializationResult);
+			WriteRoot(serializationResult, diagram, diagramFileName);
+		}
+
+		/// <summary>
+		/// Reads the root element of the context's file with the serializer of the given class (then of the root's own
+		/// class). An unexpected root element or bad XML is reported and fails the result; null when no root was read.
+		/// </summary>
+		private static ModelElement ReadRoot(SerializationContext serializationContext, Partition partition, Guid domainClassId)
+		{
+			SerializationResult serializationResult = serializationContext.Result;
+			ModelElement root = null;
+			try
+			{
+				using (XmlReader reader = XmlReader.Create(serializationContext.Location))
+				{
+					reader.MoveToContent();
+					root = serializationContext.Directory.GetSerializer(domainClassId).TryCreateInstance(serializationContext, reader, partition);
+					if (root != null)
+					{
+						serializationContext.Directory.GetSerializer(root.GetDomainClass().Id).Read(serializationContext, root, reader);
+					}
+					else if (!serializationResult.Failed)
+					{
+						WelraVioSerializationBehaviorSerializationMessages.UnexpectedXmlElement(serializationContext, reader);
+						serializationResult.Failed = true;
+					}
+				}
+			}
+			catch (XmlException ex)
+			{
+				serializationResult.AddMessage(new SerializationMessage(SerializationMessageKind.Error, "XmlError", ex.Message, serializationContext.Location, ex.LineNumber, ex.LinePosition));
+				serializationResult.Failed = true;
+			}
+			return root;
+		}
+
+		/// <summary>
+		/// Writes an element as the root of a file. When the result failed, the file is not written.
+		/// </summary>
+		private static void WriteRoot(SerializationResult serializationResult, ModelElement root, string fileName)
+		{
+			SerializationContext serializationContext = new SerializationContext(CreateDirectory(), fileName, serializationResult);
 			MemoryStream stream = new MemoryStream();
 			XmlWriterSettings settings = new XmlWriterSettings();
 			settings.Indent = true;
 			settings.Encoding = new UTF8Encoding(false);
 			using (XmlWriter writer = XmlWriter.Create(stream, settings))
 			{
-				serializationContext.Directory.GetSerializer(diagram.GetDomainClass().Id).Write(serializationContext, diagram, writer, new RootElementSettings());
+				serializationContext.Directory.GetSerializer(root.GetDomainClass().Id).Write(serializationContext, root, writer, new RootElementSettings());
 			}
 			if (!serializationResult.Failed)
-				File.WriteAllBytes(diagramFileName, stream.ToArray());
+				File.WriteAllBytes(fileName, stream.ToArray());
 		}
 
 		/// <summary>
