@@ -1,6 +1,6 @@
 // Stand-in for the Visual Studio modeling SDK (not available here): rules. The store creates the rule types a domain
-// model lists and, on each change, fires the enabled rules whose RuleOn type matches the changed element: inline, or
-// queued until the top-level transaction commits.
+// model lists and, on each change, queues the enabled rules whose RuleOn type matches the changed element until the
+// top-level transaction commits (the DSL's rules all fire then).
 namespace Microsoft.VisualStudio.Modeling
 {
     using System;
@@ -9,7 +9,6 @@ namespace Microsoft.VisualStudio.Modeling
     /// <summary>When a rule fires.</summary>
     public enum TimeToFire
     {
-        Inline,
         TopLevelCommit,
     }
 
@@ -20,7 +19,6 @@ namespace Microsoft.VisualStudio.Modeling
         public RuleOnAttribute(Type typeRuleOn)
         {
             this.TypeRuleOn = typeRuleOn;
-            this.FireTime = TimeToFire.TopLevelCommit;
         }
 
         public Type TypeRuleOn { get; private set; }
@@ -149,10 +147,7 @@ namespace Microsoft.VisualStudio.Modeling
                 TRule rule = entry.Key as TRule;
                 if (rule == null || this.disabled.Contains(rule.GetType()) || !entry.Value.TypeRuleOn.IsInstanceOfType(element))
                     continue;
-                if (entry.Value.FireTime == TimeToFire.Inline)
-                    fire(rule);
-                else
-                    this.store.TransactionManager.CurrentTransaction.TopLevelTransaction.QueueRule(entry.Value.Priority, delegate { fire(rule); });
+                this.store.TransactionManager.CurrentTransaction.TopLevelTransaction.QueueRule(entry.Value.Priority, delegate { fire(rule); });
             }
         }
     }
