@@ -11,7 +11,6 @@ namespace Microsoft.VisualStudio.Modeling
     {
         private readonly Dictionary<Type, DomainModel> domainModels = new Dictionary<Type, DomainModel>();
         private readonly List<DomainModel> domainModelList = new List<DomainModel>();
-        private readonly HashSet<Type> loading = new HashSet<Type>();
         private readonly Partition defaultPartition;
         private readonly DomainDataDirectory domainDataDirectory;
         private readonly ElementDirectory elementDirectory = new ElementDirectory();
@@ -71,7 +70,7 @@ namespace Microsoft.VisualStudio.Modeling
 
         private void LoadDomainModel(Type domainModelType)
         {
-            if (this.domainModels.ContainsKey(domainModelType) || !this.loading.Add(domainModelType))
+            if (this.domainModels.ContainsKey(domainModelType))
                 return;
             foreach (DependsOnDomainModelAttribute dependency in domainModelType.GetCustomAttributes(typeof(DependsOnDomainModelAttribute), false))
             {

@@ -70,14 +70,8 @@ namespace Microsoft.VisualStudio.Modeling.Validation
         public ValidationContext Validate(Store store, ValidationCategories categories)
         {
             if (store == null) throw new ArgumentNullException("store");
-            return this.Validate(store.ElementDirectory.AllElements, categories);
-        }
-
-        public ValidationContext Validate(IEnumerable<ModelElement> elements, ValidationCategories categories)
-        {
-            if (elements == null) throw new ArgumentNullException("elements");
             ValidationContext context = new ValidationContext();
-            foreach (ModelElement element in elements)
+            foreach (ModelElement element in store.ElementDirectory.AllElements)
             {
                 ValidationStateAttribute state = (ValidationStateAttribute)Attribute.GetCustomAttribute(element.GetType(), typeof(ValidationStateAttribute), true);
                 if (state == null || state.State != ValidationState.Enabled) continue;
