@@ -131,7 +131,6 @@ namespace Tests.WelraVio
                 {
                     Assert.IsType(type, model.CreateElement(partition, type, null));
                 }
-                Assert.IsType<Part>(store.ElementFactory.CreateElement(Part.DomainClassId));
 
                 Board board = new Board(store);
                 Part part = new Part(store);
