@@ -578,8 +578,8 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         internal void UpdateText(ShapeElement shape, ModelElement subject)
         {
             if (this.AssociatedProperty == null || this.Field == null) return;
-            DomainPropertyInfo property = subject.Store.DomainDataDirectory.FindDomainProperty(this.AssociatedProperty.DomainPropertyId);
-            if (property != null && subject.GetDomainClass().IsDerivedFrom(property.DomainClass.Id))
+            DomainPropertyInfo property = subject.Store.DomainDataDirectory.GetDomainProperty(this.AssociatedProperty.DomainPropertyId);
+            if (subject.GetDomainClass().IsDerivedFrom(property.DomainClass.Id))
                 shape.SetFieldText(this.Field, Convert.ToString(property.GetValue(subject), System.Globalization.CultureInfo.CurrentCulture));
         }
     }
