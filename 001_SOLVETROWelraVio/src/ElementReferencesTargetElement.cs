@@ -1,7 +1,6 @@
 namespace SOLVETRO.WelraVio
 {
     using System;
-    using System.Collections.Generic;
     using System.Collections.ObjectModel;
     using System.Diagnostics;
     using Microsoft.VisualStudio.Modeling;

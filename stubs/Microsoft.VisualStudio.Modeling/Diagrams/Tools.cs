@@ -5,7 +5,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 {
     using System;
     using System.Collections;
-    using System.Collections.Generic;
     using System.ComponentModel;
     using System.ComponentModel.Design;
     using System.Drawing.Design;
