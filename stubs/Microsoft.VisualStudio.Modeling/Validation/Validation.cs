@@ -45,6 +45,14 @@ namespace Microsoft.VisualStudio.Modeling.Validation
     /// <summary>An error a validation pass logged.</summary>
     public class ValidationMessage
     {
+        internal ValidationMessage(string description, string code)
+        {
+            this.Description = description;
+            this.Code = code;
+        }
+
+        public string Description { get; private set; }
+        public string Code { get; private set; }
     }
 
     /// <summary>The context of one validation pass: the errors logged to it.</summary>
@@ -56,7 +64,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
 
         public void LogError(string description, string code, params ModelElement[] elements)
         {
-            this.errors.Add(new ValidationMessage());
+            this.errors.Add(new ValidationMessage(description, code));
         }
     }
 
