@@ -103,12 +103,14 @@ namespace Tests.WelraVio
         }
 
         [Fact]
-        public void Changing_a_flows_names_or_type_updates_its_connectors_decorators()
+        public void Changing_a_parts_or_flows_names_or_type_updates_the_decorators_of_its_shape()
         {
             using (Fixture f = new Fixture())
             {
                 f.Change("Rename", delegate
                 {
+                    f.Part.Name = "Slicer";
+                    f.Part.PartType = "ISlicer";
                     f.InFlow.InputName = "Add";
                     f.InFlow.OutputName = "Sum";
                     f.InFlow.Type = "int";
@@ -116,6 +118,8 @@ namespace Tests.WelraVio
                 FlowConnector connector = f.ShapeOf<FlowConnector>(f.InFlow);
                 Assert.Equal(new[] { "Add", "Sum", "int" }, new[] { Text(connector, "InputNameDecorator"), Text(connector, "OutputNameDecorator"), Text(connector, "TypeDecorator") });
                 Assert.Equal("Process", Text(f.ShapeOf<FlowConnector>(f.OutFlow), "InputNameDecorator"));
+                PartShape part = f.ShapeOf<PartShape>(f.Part);
+                Assert.Equal(new[] { "Slicer", "ISlicer" }, new[] { Text(part, "NameDecorator"), Text(part, "PartTypeDecorator") });
             }
         }
 

@@ -151,31 +151,28 @@ namespace Tests.WelraVio
                 Assert.Same(Cursors.No, action.GetCursor(Cursors.Default, client, bare));
                 Assert.Same(Cursors.Default, action.GetCursor(Cursors.Default, client, onPart));
 
-                // From the bare diagram, or onto it: refused, nothing made; the drag still ends the tool's use.
+                // From the bare diagram, or onto it: refused, nothing made; the drag still uses up the tool's selection.
                 Assert.False(action.Drag(client, bare, onPart));
+                diagram.OnViewMouseEnter(new DiagramPointEventArgs(client));
+                Assert.Null(client.ActiveMouseAction);
+                toolbox.SetSelectedToolboxItem(ToolboxItem(ConnectionId));
                 diagram.OnViewMouseEnter(new DiagramPointEventArgs(client));
                 Assert.False(action.Drag(client, onPart, bare));
                 Assert.Empty(store.ElementDirectory.AllElements.OfType<ElementReferencesTargetElement>());
-                Assert.Equal(2, toolbox.SelectedToolboxItemUsedCount);
 
+                toolbox.SetSelectedToolboxItem(ToolboxItem(ConnectionId));
                 diagram.OnViewMouseEnter(new DiagramPointEventArgs(client));
                 Assert.Same(action, client.ActiveMouseAction);
                 Assert.True(action.Drag(client, onPart, onStop));
                 Assert.Null(client.ActiveMouseAction);
-                Assert.Equal(3, toolbox.SelectedToolboxItemUsedCount);
+                diagram.OnViewMouseEnter(new DiagramPointEventArgs(client));
+                Assert.Null(client.ActiveMouseAction);
                 ElementReferencesTargetElement flow = store.ElementDirectory.AllElements.OfType<ElementReferencesTargetElement>().Single();
                 Assert.Same(part, flow.SourceElement);
                 Assert.Same(stop, flow.TargetElement);
                 FlowConnector connector = PresentationViewsSubject.GetPresentation(flow).OfType<FlowConnector>().Single();
                 Assert.Same(partShape, connector.FromShape);
                 Assert.Same(stopShape, connector.ToShape);
-
-                // Another tool selected: entering the view clears the action, which the toolbox does not count as a use.
-                diagram.OnViewMouseEnter(new DiagramPointEventArgs(client));
-                toolbox.SetSelectedToolboxItem(null);
-                diagram.OnViewMouseEnter(new DiagramPointEventArgs(client));
-                Assert.Null(client.ActiveMouseAction);
-                Assert.Equal(3, toolbox.SelectedToolboxItemUsedCount);
             }
         }
     }

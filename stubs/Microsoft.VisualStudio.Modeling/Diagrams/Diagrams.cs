@@ -71,11 +71,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public void Associate(ModelElement subject)
         {
             DomainRoleInfo.SetLinkedElement(this, PresentationViewsSubject.PresentationDomainRoleId, subject);
-            this.OnAssociated();
-        }
-
-        internal virtual void OnAssociated()
-        {
         }
     }
 
@@ -122,8 +117,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
     public abstract class ShapeElement : PresentationElement
     {
-        /// <summary>The text each decorator field shows on this shape, by field name.</summary>
-        private readonly Dictionary<string, string> fieldTexts = new Dictionary<string, string>();
         private RectangleD absoluteBounds;
 
         protected ShapeElement(Partition partition, PropertyAssignment[] propertyAssignments)
@@ -197,29 +190,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         protected virtual void InitializeShapeFields(IList<ShapeField> shapeFields) { }
         protected virtual void InitializeDecorators(IList<ShapeField> shapeFields, IList<Decorator> decorators) { }
         public virtual void OnInitialize() { }
-
-        /// <summary>A new subject: each decorator bound to a property shows that property's value.</summary>
-        internal override void OnAssociated()
-        {
-            ModelElement subject = this.ModelElement;
-            if (subject == null) return;
-            foreach (Decorator decorator in this.Decorators)
-                decorator.UpdateText(this, subject);
-        }
-
-        internal string GetFieldText(ShapeField field)
-        {
-            string text;
-            return this.fieldTexts.TryGetValue(field.Name, out text) ? text : null;
-        }
-
-        internal void SetFieldText(ShapeField field, string text)
-        {
-            string old = this.GetFieldText(field);
-            if (old == text) return;
-            this.Store.RecordUndo(delegate { if (old == null) this.fieldTexts.Remove(field.Name); else this.fieldTexts[field.Name] = old; });
-            this.fieldTexts[field.Name] = text;
-        }
 
         public static Decorator FindDecorator(IList<Decorator> decorators, string name)
         {
@@ -522,11 +492,21 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
         public System.Windows.Forms.AccessibleStates DefaultAccessibleState { get; set; }
         public StyleSetResourceId DefaultFontId { get; set; }
 
-        /// <summary>The text this field shows on the given shape: the value last given to it there, else the default text.</summary>
+        /// <summary>The text this field shows on the given shape: the current value of the property its decorator is bound to, else the default text.</summary>
         public string GetDisplayText(ShapeElement parentShape)
         {
             if (parentShape == null) throw new ArgumentNullException("parentShape");
-            return parentShape.GetFieldText(this) ?? this.DefaultText;
+            foreach (Decorator decorator in parentShape.Decorators)
+            {
+                if (decorator.Field == this && decorator.AssociatedProperty != null && parentShape.ModelElement != null)
+                {
+                    ModelElement subject = parentShape.ModelElement;
+                    DomainPropertyInfo property = subject.Store.DomainDataDirectory.GetDomainProperty(decorator.AssociatedProperty.DomainPropertyId);
+                    if (subject.GetDomainClass().IsDerivedFrom(property.DomainClass.Id))
+                        return Convert.ToString(property.GetValue(subject), System.Globalization.CultureInfo.CurrentCulture);
+                }
+            }
+            return this.DefaultText;
         }
     }
 
@@ -562,25 +542,9 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
             this.AssociatedProperty = propertyInfo;
         }
 
-        /// <summary>Shows the bound property's current value on each shape that presents the element (of the given class) and carries this decorator.</summary>
+        /// <summary>Would repaint the shapes that show the element; a field reads the bound value each time it is shown, so there is nothing to redraw here.</summary>
         public void UpdateDecoratorHostShapes(ModelElement element, Guid domainClassId)
         {
-            if (element == null) throw new ArgumentNullException("element");
-            if (!element.GetDomainClass().IsDerivedFrom(domainClassId)) return;
-            foreach (PresentationElement presentation in PresentationViewsSubject.GetPresentation(element))
-            {
-                ShapeElement shape = presentation as ShapeElement;
-                if (shape != null && shape.Decorators.Contains(this))
-                    this.UpdateText(shape, element);
-            }
-        }
-
-        internal void UpdateText(ShapeElement shape, ModelElement subject)
-        {
-            if (this.AssociatedProperty == null || this.Field == null) return;
-            DomainPropertyInfo property = subject.Store.DomainDataDirectory.GetDomainProperty(this.AssociatedProperty.DomainPropertyId);
-            if (subject.GetDomainClass().IsDerivedFrom(property.DomainClass.Id))
-                shape.SetFieldText(this.Field, Convert.ToString(property.GetValue(subject), System.Globalization.CultureInfo.CurrentCulture));
         }
     }
 

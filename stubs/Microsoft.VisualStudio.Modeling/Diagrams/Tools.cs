@@ -62,20 +62,17 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     }
 
     /// <summary>
-    /// The toolbox the designer's view takes its tool from: it holds the selected item (with its filters) and counts how
-    /// often the selected item was reported used. Managing items and categories is the toolbox window's, not rebuilt.
+    /// The toolbox the designer's view takes its tool from: it holds the selected item (with its filters) and drops it once
+    /// the item is reported used. Managing items and categories is the toolbox window's, not rebuilt.
     /// </summary>
     public class DiagramToolbox : IToolboxService
     {
         private ToolboxItem selectedItem;
 
-        /// <summary>How many times SelectedToolboxItemUsed was called.</summary>
-        public int SelectedToolboxItemUsedCount { get; private set; }
-
         public ToolboxItem GetSelectedToolboxItem() { return this.selectedItem; }
         public ToolboxItem GetSelectedToolboxItem(IDesignerHost host) { return this.selectedItem; }
         public void SetSelectedToolboxItem(ToolboxItem toolboxItem) { this.selectedItem = toolboxItem; }
-        public void SelectedToolboxItemUsed() { this.SelectedToolboxItemUsedCount++; }
+        public void SelectedToolboxItemUsed() { this.selectedItem = null; }
 
         CategoryNameCollection IToolboxService.CategoryNames { get { throw new NotSupportedException(); } }
         string IToolboxService.SelectedCategory { get { throw new NotSupportedException(); } set { throw new NotSupportedException(); } }
