@@ -114,8 +114,8 @@ namespace Solvano.TypeBrowser
                 return new RelayCommand((obj) =>
                 {
                     // MakeArrayType with a rank always yields a multidimensional array type, even
-                    // for rank 1, so 1 gives "Int32[*]" rather than "Int32[]".
-                    SelectedType = SelectedType.MakeArrayType(ArrayDimensions);
+                    // for rank 1 ("Int32[*]"), so one dimension takes the plain "Int32[]".
+                    SelectedType = ArrayDimensions == 1 ? SelectedType.MakeArrayType() : SelectedType.MakeArrayType(ArrayDimensions);
                     // Writes the field rather than the property, because the setter would clear
                     // SelectedType and undo the array type just built.
                     typeName = SelectedType.FullName;

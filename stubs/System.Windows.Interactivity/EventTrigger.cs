@@ -1,5 +1,4 @@
 // Stands in for System.Windows.Interactivity.EventTrigger (Blend SDK): runs its actions when the named event fires.
-using System.Collections.Specialized;
 using System.Reflection;
 using System.Windows.Markup;
 using System.Windows.Media.Animation;
@@ -17,19 +16,8 @@ namespace System.Windows.Interactivity
 
         public EventTrigger()
         {
-            var actions = new FreezableCollection<TriggerAction>();
-            ((INotifyCollectionChanged)actions).CollectionChanged += (sender, e) =>
-            {
-                if (e.NewItems != null && associatedObject != null)
-                {
-                    foreach (TriggerAction action in e.NewItems)
-                    {
-                        action.Attach(associatedObject);
-                    }
-                }
-            };
             // Held as a property value, so the actions inherit the element's DataContext through this trigger.
-            SetValue(ActionsPropertyKey, actions);
+            SetValue(ActionsPropertyKey, new FreezableCollection<TriggerAction>());
         }
 
         public FreezableCollection<TriggerAction> Actions
@@ -53,10 +41,6 @@ namespace System.Windows.Interactivity
         internal void Attach(DependencyObject element)
         {
             associatedObject = element;
-            foreach (TriggerAction action in Actions)
-            {
-                action.Attach(element);
-            }
             Subscribe();
         }
 

@@ -5,13 +5,6 @@ namespace System.Windows.Interactivity
 {
     public abstract class TriggerAction : Animatable
     {
-        internal DependencyObject AttachedTo { get; private set; }
-
-        internal void Attach(DependencyObject element)
-        {
-            AttachedTo = element;
-        }
-
         internal void CallInvoke(object parameter)
         {
             Invoke(parameter);
@@ -30,9 +23,5 @@ namespace System.Windows.Interactivity
 
     public abstract class TriggerAction<T> : TriggerAction where T : DependencyObject
     {
-        protected T AssociatedObject
-        {
-            get { return (T)AttachedTo; }
-        }
     }
 }
