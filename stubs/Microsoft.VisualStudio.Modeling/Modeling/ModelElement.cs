@@ -6,7 +6,6 @@ namespace Microsoft.VisualStudio.Modeling
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using System.Reflection;
 
     /// <summary>An element of a store. It is added to the store's directory when constructed.</summary>
     public abstract class ModelElement
@@ -38,7 +37,7 @@ namespace Microsoft.VisualStudio.Modeling
                 }
             }
             store.ElementDirectory.Add(this);
-            store.RecordUndo(this.UndoAdd);
+            store.RecordUndo(this.RemoveFromStore);
             if (propertyAssignments != null)
             {
                 this.Initializing = true;
@@ -123,19 +122,11 @@ namespace Microsoft.VisualStudio.Modeling
             });
         }
 
-        private void UndoAdd()
-        {
-            ElementLink link = this as ElementLink;
-            if (link != null) link.DetachRolePlayers();
-            this.Store.ElementDirectory.Remove(this);
-            this.IsDeleted = true;
-        }
-
         /// <summary>The elements linked to this one through the given role that this element plays.</summary>
         protected TCollection GetRoleCollection<TCollection, TElement>(Guid domainRoleId)
             where TElement : ModelElement
         {
-            return (TCollection)Activator.CreateInstance(typeof(TCollection), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { this, domainRoleId }, null);
+            return (TCollection)Activator.CreateInstance(typeof(TCollection), this, domainRoleId);
         }
 
         /// <summary>Whether a drop of the prototype onto this element is accepted (ElementMerge asks; the base refuses).</summary>
