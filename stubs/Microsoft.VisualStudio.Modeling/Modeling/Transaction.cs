@@ -4,6 +4,7 @@ namespace Microsoft.VisualStudio.Modeling
 {
     using System;
     using System.Collections.Generic;
+    using System.Linq;
 
     /// <summary>Opens transactions on a store and knows the innermost open one.</summary>
     public class TransactionManager
@@ -40,13 +41,15 @@ namespace Microsoft.VisualStudio.Modeling
         private readonly List<Action> undoLog = new List<Action>();
         private readonly List<KeyValuePair<int, Action>> pendingRules = new List<KeyValuePair<int, Action>>();
         private readonly TransactionContext context = new TransactionContext();
-        private readonly bool isSerializing;
+
+        /// <summary>True for a transaction opened to load or save.</summary>
+        internal readonly bool IsSerializing;
 
         internal Transaction(Store store, Transaction parent, bool isSerializing)
         {
             this.store = store;
             this.parent = parent;
-            this.isSerializing = isSerializing;
+            this.IsSerializing = isSerializing;
             this.IsActive = true;
         }
 
@@ -58,12 +61,6 @@ namespace Microsoft.VisualStudio.Modeling
         }
 
         public TransactionContext Context { get { return this.context; } }
-
-        /// <summary>True for a serializing transaction or one nested in it.</summary>
-        public bool IsSerializing
-        {
-            get { return this.isSerializing || (this.parent != null && this.parent.IsSerializing); }
-        }
 
         internal void RecordUndo(Action undo)
         {
@@ -84,14 +81,9 @@ namespace Microsoft.VisualStudio.Modeling
             {
                 while (this.pendingRules.Count > 0)
                 {
-                    List<KeyValuePair<int, Action>> round = new List<KeyValuePair<int, Action>>(this.pendingRules);
+                    KeyValuePair<int, Action>[] round = this.pendingRules.OrderBy(rule => rule.Key).ToArray();
                     this.pendingRules.Clear();
-                    int sequence = 0;
-                    List<KeyValuePair<long, Action>> ordered = new List<KeyValuePair<long, Action>>();
                     foreach (KeyValuePair<int, Action> rule in round)
-                        ordered.Add(new KeyValuePair<long, Action>(((long)rule.Key << 32) + sequence++, rule.Value));
-                    ordered.Sort(delegate(KeyValuePair<long, Action> a, KeyValuePair<long, Action> b) { return a.Key.CompareTo(b.Key); });
-                    foreach (KeyValuePair<long, Action> rule in ordered)
                         rule.Value();
                 }
             }
