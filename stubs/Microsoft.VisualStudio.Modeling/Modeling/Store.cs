@@ -9,8 +9,7 @@ namespace Microsoft.VisualStudio.Modeling
     /// <summary>Holds the domain models loaded into it and the elements created in it.</summary>
     public class Store : IDisposable
     {
-        private readonly Dictionary<Type, DomainModel> domainModels = new Dictionary<Type, DomainModel>();
-        private readonly List<DomainModel> domainModelList = new List<DomainModel>();
+        private readonly List<DomainModel> domainModels = new List<DomainModel>();
         private readonly Partition defaultPartition;
         private readonly DomainDataDirectory domainDataDirectory;
         private readonly ElementDirectory elementDirectory = new ElementDirectory();
@@ -28,7 +27,7 @@ namespace Microsoft.VisualStudio.Modeling
             this.elementFactory = new ElementFactory(this);
             this.ruleManager = new RuleManager(this);
             this.transactionManager = new TransactionManager(this);
-            if (domainModelTypes != null && domainModelTypes.Length > 0)
+            if (domainModelTypes != null)
             {
                 this.LoadDomainModels(domainModelTypes);
             }
@@ -42,7 +41,7 @@ namespace Microsoft.VisualStudio.Modeling
         internal DomainDataDirectory DomainDataDirectory { get { return this.domainDataDirectory; } }
 
         /// <summary>The domain models loaded so far, dependencies first.</summary>
-        internal IList<DomainModel> DomainModels { get { return this.domainModelList; } }
+        internal IList<DomainModel> DomainModels { get { return this.domainModels; } }
 
         public bool InSerializationTransaction
         {
@@ -70,15 +69,14 @@ namespace Microsoft.VisualStudio.Modeling
 
         private void LoadDomainModel(Type domainModelType)
         {
-            if (this.domainModels.ContainsKey(domainModelType))
+            if (this.domainModels.Exists(loaded => loaded.GetType() == domainModelType))
                 return;
             foreach (DependsOnDomainModelAttribute dependency in domainModelType.GetCustomAttributes(typeof(DependsOnDomainModelAttribute), false))
             {
                 this.LoadDomainModel(dependency.ExtendedDomainModelType);
             }
             DomainModel domainModel = (DomainModel)Activator.CreateInstance(domainModelType, this);
-            this.domainModels[domainModelType] = domainModel;
-            this.domainModelList.Add(domainModel);
+            this.domainModels.Add(domainModel);
             this.domainDataDirectory.Add(domainModel);
         }
 
