@@ -91,19 +91,22 @@ namespace Microsoft.VisualStudio.Modeling
         }
     }
 
-    /// <summary>Walks the elements reachable from start elements as a filter allows.</summary>
+    /// <summary>Walks the elements reachable from start elements as the domain models' closure filters allow.</summary>
     public class ElementWalker
     {
-        private readonly IElementVisitorFilter filter;
+        private readonly ChainingElementVisitorFilter filter = new ChainingElementVisitorFilter();
         private readonly ICollection<Guid> rolesToNotPropagate;
         private readonly List<ModelElement> visited = new List<ModelElement>();
-        private readonly HashSet<ModelElement> seen = new HashSet<ModelElement>();
 
-        /// <param name="filter">The closure filter; null visits only the start elements.</param>
+        /// <summary>Chains the filter of the given closure type from each domain model of the store (with none, only the start elements are visited).</summary>
         /// <param name="rolesToNotPropagate">Roles whose role players are never visited through a link.</param>
-        internal ElementWalker(IElementVisitorFilter filter, ICollection<Guid> rolesToNotPropagate)
+        internal ElementWalker(Store store, ClosureType type, ICollection<ModelElement> rootElements, ICollection<Guid> rolesToNotPropagate)
         {
-            this.filter = filter;
+            foreach (DomainModel domainModel in store.DomainModels)
+            {
+                IElementVisitorFilter modelFilter = domainModel.GetClosureFilter(type, rootElements);
+                if (modelFilter != null) this.filter.AddFilter(modelFilter);
+            }
             this.rolesToNotPropagate = rolesToNotPropagate ?? new Guid[0];
         }
 
@@ -124,9 +127,8 @@ namespace Microsoft.VisualStudio.Modeling
 
         private bool Visit(ModelElement element)
         {
-            if (!this.seen.Add(element)) return false;
+            if (this.visited.Contains(element)) return false;
             this.visited.Add(element);
-            if (this.filter == null) return true;
             foreach (ElementLink link in element.Links.ToArray())
             {
                 foreach (DomainRoleInfo sourceRole in link.DomainRelationship.DomainRoles)
@@ -143,23 +145,9 @@ namespace Microsoft.VisualStudio.Modeling
         private void VisitRolePlayer(ModelElement sourceElement, ElementLink link, DomainRoleInfo targetRole)
         {
             ModelElement target = link.GetRolePlayer(targetRole);
-            if (target == null || this.filter == null || this.rolesToNotPropagate.Contains(targetRole.Id)) return;
+            if (target == null || this.rolesToNotPropagate.Contains(targetRole.Id)) return;
             if (this.filter.ShouldVisitRolePlayer(this, sourceElement, link, targetRole, target) == VisitorFilterResult.Yes)
                 this.Visit(target);
-        }
-
-        /// <summary>The filter of the given closure type from each domain model of the store, chained; null if none has one.</summary>
-        internal static IElementVisitorFilter GetClosureFilter(Store store, ClosureType type, ICollection<ModelElement> rootElements)
-        {
-            ChainingElementVisitorFilter chain = null;
-            foreach (DomainModel domainModel in store.DomainModels)
-            {
-                IElementVisitorFilter filter = domainModel.GetClosureFilter(type, rootElements);
-                if (filter == null) continue;
-                if (chain == null) chain = new ChainingElementVisitorFilter();
-                chain.AddFilter(filter);
-            }
-            return chain;
         }
     }
 }

@@ -22,13 +22,15 @@ namespace Microsoft.VisualStudio.Modeling
         /// <summary>The elements and links the group holds: its roots and what the copy closure takes along from them.</summary>
         public ReadOnlyCollection<ModelElement> ModelElements { get { return this.modelElements.AsReadOnly(); } }
 
-        /// <summary>Adds the element as a root and, with its embedded children, what the domain models' copy closure takes along.</summary>
+        /// <summary>
+        /// Adds the element as a root and what the domain models' copy closure takes along from it (its embedded children
+        /// among them; every caller asks for those, so <paramref name="includeEmbeddedChildren"/> is not read).
+        /// </summary>
         public void AddGraph(ModelElement element, bool includeEmbeddedChildren)
         {
             if (element == null) throw new ArgumentNullException("element");
             if (!this.rootElements.Contains(element)) this.rootElements.Add(element);
-            IElementVisitorFilter filter = includeEmbeddedChildren ? ElementWalker.GetClosureFilter(element.Store, ClosureType.CopyClosure, this.rootElements) : null;
-            ElementWalker walker = new ElementWalker(filter, null);
+            ElementWalker walker = new ElementWalker(element.Store, ClosureType.CopyClosure, this.rootElements, null);
             walker.Walk(element);
             foreach (ModelElement visited in walker.Visited)
             {

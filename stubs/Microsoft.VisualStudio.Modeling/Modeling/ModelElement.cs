@@ -77,7 +77,7 @@ namespace Microsoft.VisualStudio.Modeling
         {
             if (this.IsDeleted) return;
             this.Store.CheckInTransaction();
-            ElementWalker walker = new ElementWalker(ElementWalker.GetClosureFilter(this.Store, ClosureType.DeleteClosure, new ModelElement[] { this }), rolesToNotPropagate);
+            ElementWalker walker = new ElementWalker(this.Store, ClosureType.DeleteClosure, new ModelElement[] { this }, rolesToNotPropagate);
             walker.Walk(this);
             foreach (ModelElement element in walker.Visited)
             {
