@@ -55,11 +55,7 @@ namespace Microsoft.VisualStudio.Modeling
 
         internal ElementGroupPrototype(ElementGroup group)
         {
-            List<ModelElement> elements = new List<ModelElement>(group.ModelElements);
-            foreach (ModelElement root in group.RootElements)
-            {
-                if (!elements.Contains(root)) elements.Add(root);
-            }
+            IList<ModelElement> elements = group.ModelElements;
             foreach (ModelElement element in elements)
                 this.protoElements.Add(new ProtoElementBase(element, elements));
             foreach (ModelElement root in group.RootElements)
