@@ -142,7 +142,7 @@ namespace Microsoft.VisualStudio.Modeling
             where TRule : Rule
         {
             if (this.store.Undoing) return;
-            foreach (KeyValuePair<Rule, RuleOnAttribute> entry in this.rules.ToArray())
+            foreach (KeyValuePair<Rule, RuleOnAttribute> entry in this.rules)
             {
                 TRule rule = entry.Key as TRule;
                 if (rule == null || this.disabled.Contains(rule.GetType()) || !entry.Value.TypeRuleOn.IsInstanceOfType(element))
