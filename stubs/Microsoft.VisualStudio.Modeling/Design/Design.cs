@@ -6,7 +6,6 @@ namespace Microsoft.VisualStudio.Modeling.Design
     using System.Collections.Generic;
     using System.ComponentModel;
     using System.Drawing;
-    using Microsoft.VisualStudio.Modeling;
 
     [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property)]
     public sealed class DisplayNameResourceAttribute : Attribute

@@ -1,8 +1,6 @@
 // Stand-in for the Visual Studio modeling SDK (not available here): the design surface's copy and delete closures.
 namespace Microsoft.VisualStudio.Modeling.Diagrams
 {
-    using Microsoft.VisualStudio.Modeling;
-
     public class CoreDesignSurfaceCopyClosure : CopyClosureFilter
     {
     }

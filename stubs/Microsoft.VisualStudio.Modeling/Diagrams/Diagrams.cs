@@ -6,7 +6,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     using System.Collections;
     using System.Collections.Generic;
     using System.Collections.ObjectModel;
-    using Microsoft.VisualStudio.Modeling;
 
     /// <summary>The design surface's domain model: the links between model elements and the shapes that show them.</summary>
     public class CoreDesignSurfaceDomainModel : DomainModel

@@ -7,7 +7,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     using System.Collections.Generic;
     using System.Globalization;
     using System.Xml;
-    using Microsoft.VisualStudio.Modeling;
 
     /// <summary>Reads and writes what every shape has: bounds, subject and nested child shapes.</summary>
     public abstract class ShapeElementSerializer : DomainClassXmlSerializer

@@ -8,7 +8,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     using System.ComponentModel;
     using System.ComponentModel.Design;
     using System.Drawing.Design;
-    using Microsoft.VisualStudio.Modeling;
 
     /// <summary>The designer's view of a diagram: the client view the mouse acts in and the toolbox it takes tools from.</summary>
     public class DiagramView
