@@ -166,16 +166,11 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
 
         public event MouseActionDeactivatedEventHandler MouseActionDeactivated;
 
-        protected void OnMouseActionDeactivated(DiagramEventArgs e)
-        {
-            MouseActionDeactivatedEventHandler handler = this.MouseActionDeactivated;
-            if (handler != null) handler(this, e);
-        }
-
         /// <summary>Called by the client view when another action (or none) takes this one's place.</summary>
         internal void Deactivate()
         {
-            this.OnMouseActionDeactivated(new DiagramEventArgs());
+            MouseActionDeactivatedEventHandler handler = this.MouseActionDeactivated;
+            if (handler != null) handler(this, new DiagramEventArgs());
         }
 
         public void Dispose() { }
@@ -247,8 +242,6 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     /// <summary>A kind of connection a connect action can draw; the stand-in adds no rules of its own to a DSL's.</summary>
     public abstract class ConnectionType
     {
-        protected ConnectionType() { }
-
         public virtual bool CanCreateConnection(ShapeElement sourceShapeElement, ShapeElement targetShapeElement, ref string connectionWarning)
         {
             return true;
