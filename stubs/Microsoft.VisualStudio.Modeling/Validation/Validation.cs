@@ -17,10 +17,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
     {
         public ValidationStateAttribute(ValidationState state)
         {
-            this.State = state;
         }
-
-        public ValidationState State { get; private set; }
     }
 
     [Flags]
@@ -69,8 +66,8 @@ namespace Microsoft.VisualStudio.Modeling.Validation
     }
 
     /// <summary>
-    /// Runs validation as the designer does on load, save and from its menu: on each element whose class has validation
-    /// enabled, every [ValidationMethod] method (of its class or a base) whose categories meet the requested ones is called
+    /// Runs validation as the designer does on load, save and from its menu: on each element whose class carries
+    /// [ValidationState] (Enabled, the only state), every [ValidationMethod] method (of its class or a base) whose categories meet the requested ones is called
     /// with one context.
     /// </summary>
     public class ValidationController
@@ -81,8 +78,7 @@ namespace Microsoft.VisualStudio.Modeling.Validation
             ValidationContext context = new ValidationContext();
             foreach (ModelElement element in store.ElementDirectory.AllElements)
             {
-                ValidationStateAttribute state = (ValidationStateAttribute)Attribute.GetCustomAttribute(element.GetType(), typeof(ValidationStateAttribute), true);
-                if (state == null || state.State != ValidationState.Enabled) continue;
+                if (!Attribute.IsDefined(element.GetType(), typeof(ValidationStateAttribute), true)) continue;
                 for (Type type = element.GetType(); type != null; type = type.BaseType)
                 {
                     foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
