@@ -33,7 +33,7 @@ namespace Microsoft.VisualStudio.Modeling.Design
             this.TabDisplayName = tabDisplayName;
             this.Description = description;
             this.Prototype = prototype;
-            this.Filter = filters == null ? new ToolboxItemFilterAttribute[0] : new List<ToolboxItemFilterAttribute>(filters).ToArray();
+            this.Filter = new List<ToolboxItemFilterAttribute>(filters).ToArray();
         }
 
         /// <summary>The display name of the toolbox tab the item sits on.</summary>
