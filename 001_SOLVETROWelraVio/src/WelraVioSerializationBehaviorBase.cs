@@ -11,13 +11,6 @@ namespace SOLVETRO.WelraVio
 	public abstract class WelraVioSerializationBehaviorBase
 	{
 		/// <summary>
-		/// Constructor.
-		/// </summary>
-		protected WelraVioSerializationBehaviorBase()
-		{
-		}
-
-		/// <summary>
 		/// Adds the serializers of the WelraVio domain classes to a serializer directory, keyed by domain class Id.
 		/// </summary>
 		/// <param name="directory">The directory to fill.</param>

@@ -16,13 +16,6 @@ namespace SOLVETRO.WelraVio
 	public abstract class WelraVioSerializationHelperBase
 	{
 		/// <summary>
-		/// Constructor.
-		/// </summary>
-		protected WelraVioSerializationHelperBase()
-		{
-		}
-
-		/// <summary>
 		/// Sets up serialization for a store that loads the WelraVio domain model.
 		/// </summary>
 		/// <param name="store">The store being initialized.</param>
@@ -160,8 +153,8 @@ namespace SOLVETRO.WelraVio
 		}
 
 		/// <summary>
-		/// Reads the root element of the context's file with the serializer of the given class (then of the root's own
-		/// class). An unexpected root element or bad XML is reported and fails the result; null when no root was read.
+		/// Reads the root element of the context's file with the serializer of the given class. An unexpected root element
+		/// or bad XML is reported and fails the result; null when no root was read.
 		/// </summary>
 		private static ModelElement ReadRoot(SerializationContext serializationContext, Partition partition, Guid domainClassId)
 		{
@@ -172,10 +165,11 @@ namespace SOLVETRO.WelraVio
 				using (XmlReader reader = XmlReader.Create(serializationContext.Location))
 				{
 					reader.MoveToContent();
-					root = serializationContext.Directory.GetSerializer(domainClassId).TryCreateInstance(serializationContext, reader, partition);
+					DomainClassXmlSerializer serializer = serializationContext.Directory.GetSerializer(domainClassId);
+					root = serializer.TryCreateInstance(serializationContext, reader, partition);
 					if (root != null)
 					{
-						serializationContext.Directory.GetSerializer(root.GetDomainClass().Id).Read(serializationContext, root, reader);
+						serializer.Read(serializationContext, root, reader);
 					}
 					else if (!serializationResult.Failed)
 					{
