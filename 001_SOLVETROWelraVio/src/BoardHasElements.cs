@@ -55,11 +55,6 @@ namespace SOLVETRO.WelraVio
 			{
 				return (Board)DomainRoleInfo.GetRolePlayer(this, BoardDomainRoleId);
 			}
-			[DebuggerStepThrough]
-			set
-			{
-				DomainRoleInfo.SetRolePlayer(this, BoardDomainRoleId, value);
-			}
 		}
 		#endregion
 
@@ -79,11 +74,6 @@ namespace SOLVETRO.WelraVio
 			get
 			{
 				return (Element)DomainRoleInfo.GetRolePlayer(this, ElementDomainRoleId);
-			}
-			[DebuggerStepThrough]
-			set
-			{
-				DomainRoleInfo.SetRolePlayer(this, ElementDomainRoleId, value);
 			}
 		}
 		#endregion

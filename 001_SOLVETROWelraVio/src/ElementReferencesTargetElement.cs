@@ -65,11 +65,6 @@ namespace SOLVETRO.WelraVio
 			{
 				return (Element)DomainRoleInfo.GetRolePlayer(this, SourceElementDomainRoleId);
 			}
-			[DebuggerStepThrough]
-			set
-			{
-				DomainRoleInfo.SetRolePlayer(this, SourceElementDomainRoleId, value);
-			}
 		}
 		#endregion
 
@@ -89,11 +84,6 @@ namespace SOLVETRO.WelraVio
 			get
 			{
 				return (Element)DomainRoleInfo.GetRolePlayer(this, TargetElementDomainRoleId);
-			}
-			[DebuggerStepThrough]
-			set
-			{
-				DomainRoleInfo.SetRolePlayer(this, TargetElementDomainRoleId, value);
 			}
 		}
 		#endregion
