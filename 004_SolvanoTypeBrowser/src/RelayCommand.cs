@@ -12,11 +12,7 @@ namespace Solvano.TypeBrowser
         readonly Action<object> execute;
         readonly Func<object, bool> canExecute;
 
-        public RelayCommand(Action<object> execute) : this(execute, null)
-        {
-        }
-
-        public RelayCommand(Action<object> execute, Func<object, bool> canExecute)
+        public RelayCommand(Action<object> execute, Func<object, bool> canExecute = null)
         {
             this.execute = execute;
             this.canExecute = canExecute;
