@@ -12,31 +12,14 @@ namespace Tests.WelraVio
     {
         private static Store NewStore()
         {
-            Store store = new Store((IServiceProvider)null, new Type[0]);
-            store.LoadDomainModels(typeof(WelraVioDomainModel));
-            return store;
-        }
-
-        private static void Change(Store store, Action change)
-        {
-            using (Transaction t = store.TransactionManager.BeginTransaction("Change"))
-            {
-                change();
-                t.Commit();
-            }
+            return new Store((IServiceProvider)null, typeof(WelraVioDomainModel));
         }
 
         /// <summary>As the designer builds it: a board with its diagram, then elements and flows, which the diagram rules give shapes and connectors.</summary>
         private static Board NewBoardOnDiagram(Store store, Func<Element[]> createElements)
         {
-            WelraVioDomainModel.EnableDiagramRules(store);
-            Board board = null;
-            Change(store, delegate
-            {
-                board = new Board(store);
-                new WelraVioDiagram(store).Associate(board);
-            });
-            Change(store, delegate
+            Board board = Setup.BoardWithDiagram(store, out _);
+            Setup.Change(store, delegate
             {
                 Element[] elements = createElements();
                 foreach (Element element in elements)
@@ -61,7 +44,7 @@ namespace Tests.WelraVio
                 Board board = NewBoardOnDiagram(store, () => new Element[] { start = new StartEvent(store), new Part(store) });
                 Assert.IsType<FlowConnector>(PresentationOf(ElementReferencesTargetElement.GetLinksToTargetElement(start).Single()));
 
-                Change(store, delegate { board.Delete(); });
+                Setup.Change(store, delegate { board.Delete(); });
 
                 Assert.Empty(store.ElementDirectory.AllElements);
             }

@@ -23,14 +23,8 @@ namespace Tests.WelraVio
 
             public Fixture()
             {
-                WelraVioDomainModel.EnableDiagramRules(this.Store);
-                this.Change("Board", delegate
-                {
-                    this.Board = new Board(this.Store) { Name = "Calculator" };
-                    this.Diagram = new WelraVioDiagram(this.Store);
-                    this.Diagram.Associate(this.Board);
-                });
-                this.Change("Elements", delegate
+                this.Board = Setup.BoardWithDiagram(this.Store, out this.Diagram);
+                Setup.Change(this.Store, delegate
                 {
                     this.Part = new Part(this.Store) { Name = "Adder", PartType = "IAdder" };
                     this.Start = new StartEvent(this.Store);
@@ -41,15 +35,6 @@ namespace Tests.WelraVio
                     this.InFlow = (ElementReferencesTargetElement)ElementReferencesTargetElementBuilder.Connect(this.Start, this.Part);
                     this.OutFlow = (ElementReferencesTargetElement)ElementReferencesTargetElementBuilder.Connect(this.Part, this.Stop);
                 });
-            }
-
-            public void Change(string name, Action change)
-            {
-                using (Transaction t = this.Store.TransactionManager.BeginTransaction(name))
-                {
-                    change();
-                    t.Commit();
-                }
             }
 
             public T ShapeOf<T>(ModelElement element) where T : ShapeElement
@@ -107,7 +92,7 @@ namespace Tests.WelraVio
         {
             using (Fixture f = new Fixture())
             {
-                f.Change("Rename", delegate
+                Setup.Change(f.Store, delegate
                 {
                     f.Part.Name = "Slicer";
                     f.Part.PartType = "ISlicer";
@@ -129,7 +114,7 @@ namespace Tests.WelraVio
             using (Fixture f = new Fixture())
             {
                 Part other = null;
-                f.Change("Move target", delegate
+                Setup.Change(f.Store, delegate
                 {
                     other = new Part(f.Store) { Name = "Multiplier" };
                     f.Board.Element.Add(other);
@@ -151,7 +136,7 @@ namespace Tests.WelraVio
                 string[] saved;
                 using (Fixture f = new Fixture())
                 {
-                    f.Change("Move", delegate { f.ShapeOf<PartShape>(f.Part).AbsoluteBounds = new RectangleD(4.25, 3, 2, 1.5); });
+                    Setup.Change(f.Store, delegate { f.ShapeOf<PartShape>(f.Part).AbsoluteBounds = new RectangleD(4.25, 3, 2, 1.5); });
                     SerializationResult result = new SerializationResult();
                     WelraVioSerializationHelper.Instance.SaveModel(result, f.Board, modelFile);
                     WelraVioSerializationHelper.Instance.SaveDiagram(result, f.Diagram, diagramFile);

@@ -21,33 +21,6 @@ namespace Tests.WelraVio
             return WelraVioDomainModel.SingletonResourceManager.GetString(key, CultureInfo.CurrentUICulture);
         }
 
-        private static void Change(Store store, Action change)
-        {
-            using (Transaction t = store.TransactionManager.BeginTransaction("Change"))
-            {
-                change();
-                t.Commit();
-            }
-        }
-
-        /// <summary>A store with diagram rules on, holding a board and the diagram that presents it.</summary>
-        private static Store BoardWithDiagram(out Board board, out WelraVioDiagram diagram)
-        {
-            Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel));
-            WelraVioDomainModel.EnableDiagramRules(store);
-            Board b = null;
-            WelraVioDiagram d = null;
-            Change(store, delegate
-            {
-                b = new Board(store) { Name = "Calculator" };
-                d = new WelraVioDiagram(store);
-                d.Associate(b);
-            });
-            board = b;
-            diagram = d;
-            return store;
-        }
-
         /// <summary>A toolbox item as the helper builds it: in the helper's kind of store, in a transaction never committed.</summary>
         private static ModelingToolboxItem ToolboxItem(string id)
         {
@@ -99,10 +72,9 @@ namespace Tests.WelraVio
             }
             ElementGroupPrototype stop = ToolboxItem("SOLVETRO.WelraVio.OutputEventToolboxItem").Prototype;
 
-            Board target;
-            WelraVioDiagram diagram;
-            using (Store store = BoardWithDiagram(out target, out diagram))
+            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
             {
+                Board target = Setup.BoardWithDiagram(store, out WelraVioDiagram diagram);
                 Assert.True(ElementMerge.Merge(target, adder));
                 Assert.True(ElementMerge.Merge(target, adder));
                 Assert.True(ElementMerge.Merge(target, stop));
@@ -123,13 +95,12 @@ namespace Tests.WelraVio
         [Fact]
         public void The_connection_tool_becomes_the_views_mouse_action_and_a_drag_between_shapes_adds_a_flow_with_its_connector()
         {
-            Board board;
-            WelraVioDiagram diagram;
-            using (Store store = BoardWithDiagram(out board, out diagram))
+            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
             {
+                Board board = Setup.BoardWithDiagram(store, out WelraVioDiagram diagram);
                 Part part = null;
                 StopEvent stop = null;
-                Change(store, delegate
+                Setup.Change(store, delegate
                 {
                     part = new Part(store) { Name = "Adder" };
                     stop = new StopEvent(store);
