@@ -30,16 +30,16 @@ namespace Tests.ebcpatterns
         public void Disabling_makes_CanExecute_false_and_raises_both_changes()
         {
             var plain = new FlowCommand();
-            AssertDisabling(plain, plain, () => plain.IsEnabled = false);
+            AssertDisabling(plain, () => plain.IsEnabled = false);
             var typed = new FlowCommand<int>();
-            AssertDisabling(typed, typed, () => typed.IsEnabled = false);
+            AssertDisabling(typed, () => typed.IsEnabled = false);
         }
 
-        static void AssertDisabling(ICommand command, INotifyPropertyChanged notifier, Action disable)
+        static void AssertDisabling<T>(T command, Action disable) where T : ICommand, INotifyPropertyChanged
         {
             var raised = new List<string>();
             command.CanExecuteChanged += (sender, e) => raised.Add("CanExecuteChanged");
-            notifier.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
+            command.PropertyChanged += (sender, e) => raised.Add(e.PropertyName);
             Assert.True(command.CanExecute(null));
 
             disable();
