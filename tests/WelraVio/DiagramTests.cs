@@ -127,7 +127,7 @@ namespace Tests.WelraVio
         }
 
         [Fact]
-        public void A_diagram_saved_beside_its_model_loads_back_with_the_same_shapes_bounds_and_connectors()
+        public void A_diagram_saved_beside_its_model_loads_back_with_the_same_shapes_bounds_and_connectors_and_a_bad_connector_end_is_reported()
         {
             string modelFile = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".welravio");
             string diagramFile = modelFile + ".diagram";
@@ -152,6 +152,17 @@ namespace Tests.WelraVio
                     Assert.Same(board, diagram.ModelElement);
                     Assert.Equal(saved, Describe(diagram));
                     Assert.Equal("Adder", Text(diagram.NestedChildShapes.OfType<PartShape>().Single(), "NameDecorator"));
+                }
+
+                // A connector end that is no shape reference is reported, and the load fails.
+                File.WriteAllText(diagramFile, File.ReadAllText(diagramFile).Replace("startEventShapeMoniker", "bogus"));
+                using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+                {
+                    SerializationResult result = new SerializationResult();
+                    Board board = WelraVioSerializationHelper.Instance.LoadModel(result, store.DefaultPartition, modelFile);
+                    WelraVioSerializationHelper.Instance.LoadDiagram(result, store.DefaultPartition, diagramFile, board);
+                    Assert.True(result.Failed);
+                    Assert.Equal("UnexpectedXmlElement", Assert.Single(result).Code);
                 }
             }
             finally

@@ -201,7 +201,13 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
                 SerializationUtilities.SkipToFirstChild(reader);
                 while (!reader.EOF && reader.NodeType == XmlNodeType.Element)
                 {
-                    ends.Add(ReadMonikerId(serializationContext, reader, shape, shape.GetDomainClass().Id) ?? Guid.Empty);
+                    Guid? end = ReadMonikerId(serializationContext, reader, shape, shape.GetDomainClass().Id);
+                    if (end == null)
+                    {
+                        Fail(serializationContext, reader, "UnexpectedXmlElement", "The element '" + reader.LocalName + "' names no shape.");
+                        return true;
+                    }
+                    ends.Add(end.Value);
                     SerializationUtilities.Skip(reader);
                 }
             }
