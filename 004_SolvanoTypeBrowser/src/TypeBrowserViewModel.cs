@@ -306,7 +306,8 @@ namespace Solvano.TypeBrowser
                         catch
                         {
                             // MakeGenericType throws when an argument breaks a constraint;
-                            // SelectedType then keeps its earlier value.
+                            // nothing is selected then.
+                            SelectedType = null;
                             MessageBox.Show("One or more selected types do not match the conditions for the selected generic type argument");
                         }
                     }
