@@ -276,11 +276,10 @@ namespace SOLVETRO.WelraVio
 			textField.AnchoringBehavior.MinimumHeightInLines = ((double)(1));
 			textField.AnchoringBehavior.MinimumWidthInCharacters = ((double)(1));
 			textField.DefaultAccessibleState = AccessibleStates.Invisible;
-			// Also centered, but with no offset, so it lies on the line below the raised type
-			// label at the same midpoint.
+			// Placed below the target end, as the input name is at the source end.
 			connectorDecorator = new ConnectorDecorator(
 				textField,
-				ConnectorDecoratorPosition.Center,
+				ConnectorDecoratorPosition.TargetBottom,
 				PointD.Empty,
 				true);
 			decorators.Add(connectorDecorator);

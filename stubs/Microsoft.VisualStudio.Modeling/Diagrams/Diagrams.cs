@@ -565,6 +565,7 @@ namespace Microsoft.VisualStudio.Modeling.Diagrams
     {
         Center,
         SourceBottom,
+        TargetBottom,
     }
 
     public class ConnectorDecorator : Decorator
