@@ -331,15 +331,15 @@ namespace Solvano.TypeBrowser
 
             List<AssemblyGroupNode> result = new List<AssemblyGroupNode>();
 
-            foreach (var i in toDisplay)
+            foreach (var group in toDisplay)
             {
                 AssemblyGroupNode assemblyGroupNode = new AssemblyGroupNode(null)
                 {
-                    Name = i.Key,
+                    Name = group.Key,
                     Children = new ObservableCollection<TreeNode>(),
                 };
 
-                foreach (Assembly assembly in i.Value)
+                foreach (Assembly assembly in group.Value)
                 {
                     AssemblyNode assemblyNode = new AssemblyNode(assemblyGroupNode)
                     {

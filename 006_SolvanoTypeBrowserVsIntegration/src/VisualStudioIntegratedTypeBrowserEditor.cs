@@ -64,8 +64,8 @@ namespace Solvano.TypeBrowser.VsIntegration
                     }
                 }
 
-                IServiceProvider provider1 = new ServiceProvider(project.DTE as Microsoft.VisualStudio.OLE.Interop.IServiceProvider);
-                var hierarchy = VsShellUtilities.GetHierarchy(provider1, new Guid(projectGuid));
+                IServiceProvider serviceProvider = new ServiceProvider(project.DTE as Microsoft.VisualStudio.OLE.Interop.IServiceProvider);
+                var hierarchy = VsShellUtilities.GetHierarchy(serviceProvider, new Guid(projectGuid));
 
                 var discoveryService = dynamicTypeService.GetTypeDiscoveryService(hierarchy);
 

@@ -14,9 +14,9 @@ namespace PreBuildStep
         static int Main(string[] args)
         {
             // The log is created in the working directory and overwritten on each run.
-            using (StreamWriter sr = new StreamWriter("prebuild.log", false))
+            using (StreamWriter log = new StreamWriter("prebuild.log", false))
             {
-                sr.WriteLine("{0}", args[0]);
+                log.WriteLine("{0}", args[0]);
 
                 // generate code before compilation
                 var generatedFile = Path.GetDirectoryName(args[0]) + "\\generated.solvetro.cs";
@@ -27,13 +27,13 @@ namespace PreBuildStep
 
                 Project project = new Project(args[0]);
 
-                sr.WriteLine("items: {0}", project.Items.Count);
+                log.WriteLine("items: {0}", project.Items.Count);
                 // First() throws if the project defines no RootNamespace property.
-                sr.WriteLine("namespace: {0}", project.Properties.Where(p => p.Name == "RootNamespace").Select(p => p.EvaluatedValue).First());
-                project.Items.ToList().ForEach(g =>
+                log.WriteLine("namespace: {0}", project.Properties.Where(p => p.Name == "RootNamespace").Select(p => p.EvaluatedValue).First());
+                project.Items.ToList().ForEach(item =>
                     {
-                        sr.WriteLine("item type: {0}", g.ItemType);
-                        sr.WriteLine("  content: {0}", g.EvaluatedInclude);
+                        log.WriteLine("item type: {0}", item.ItemType);
+                        log.WriteLine("  content: {0}", item.EvaluatedInclude);
                     });
 
                 Trace.TraceInformation("trace info");
