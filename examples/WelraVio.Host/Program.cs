@@ -19,7 +19,7 @@ namespace WelraVio.Host
                 Console.Error.WriteLine("usage: WelraVio.Host.exe <file.welravio> [<save to>]");
                 return 2;
             }
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             {
                 SerializationResult loaded = new SerializationResult();
                 Board board = WelraVioSerializationHelper.Instance.LoadModel(loaded, store.DefaultPartition, args[0]);

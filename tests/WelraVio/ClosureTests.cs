@@ -12,7 +12,7 @@ namespace Tests.WelraVio
     {
         private static Store NewStore()
         {
-            return new Store((IServiceProvider)null, typeof(WelraVioDomainModel));
+            return new Store(null, typeof(WelraVioDomainModel));
         }
 
         /// <summary>As the designer builds it: a board with its diagram, then elements and flows, which the diagram rules give shapes and connectors.</summary>

@@ -13,7 +13,7 @@ namespace Tests.WelraVio
         /// <summary>A board with its diagram, diagram rules on, then (in a second transaction, as the designer adds them) a part, start and stop events and two flows.</summary>
         private sealed class Fixture : IDisposable
         {
-            public readonly Store Store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel));
+            public readonly Store Store = new Store(null, typeof(WelraVioDomainModel));
             public Board Board;
             public WelraVioDiagram Diagram;
             public Part Part;
@@ -143,7 +143,7 @@ namespace Tests.WelraVio
                     Assert.False(result.Failed);
                     saved = Describe(f.Diagram);
                 }
-                using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+                using (Store store = new Store(null, typeof(WelraVioDomainModel)))
                 {
                     SerializationResult result = new SerializationResult();
                     Board board = WelraVioSerializationHelper.Instance.LoadModel(result, store.DefaultPartition, modelFile);
@@ -156,7 +156,7 @@ namespace Tests.WelraVio
 
                 // A connector end that is no shape reference is reported, and the load fails.
                 File.WriteAllText(diagramFile, File.ReadAllText(diagramFile).Replace("startEventShapeMoniker", "bogus"));
-                using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+                using (Store store = new Store(null, typeof(WelraVioDomainModel)))
                 {
                     SerializationResult result = new SerializationResult();
                     Board board = WelraVioSerializationHelper.Instance.LoadModel(result, store.DefaultPartition, modelFile);

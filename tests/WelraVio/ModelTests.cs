@@ -39,7 +39,7 @@ namespace Tests.WelraVio
         public void A_board_is_modelled_with_elements_and_flows_and_elements_move_between_boards()
         {
             RecordingDomainModel.Changes.Clear();
-            using (Store store = new Store((IServiceProvider)null, typeof(RecordingDomainModel)))
+            using (Store store = new Store(null, typeof(RecordingDomainModel)))
             using (Transaction t = store.TransactionManager.BeginTransaction("Build board"))
             {
                 Board board = new Board(store) { Name = "Calculator", Implements = "ICalculator", Usings = "System" };
@@ -94,7 +94,7 @@ namespace Tests.WelraVio
         [Fact]
         public void The_builder_refuses_a_non_element_and_a_null_source()
         {
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             using (store.TransactionManager.BeginTransaction("Refusals"))
             {
                 Board board = new Board(store);
@@ -113,7 +113,7 @@ namespace Tests.WelraVio
         [Fact]
         public void The_domain_model_builds_each_listed_type_and_rejects_others_with_the_resource_message()
         {
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             using (store.TransactionManager.BeginTransaction("Create"))
             {
                 WelraVioDomainModel model = new WelraVioDomainModel(store);

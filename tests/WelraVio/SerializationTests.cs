@@ -49,7 +49,7 @@ namespace Tests.WelraVio
             try
             {
                 string[] expected;
-                using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+                using (Store store = new Store(null, typeof(WelraVioDomainModel)))
                 {
                     Board board;
                     using (Transaction t = store.TransactionManager.BeginTransaction("Build"))
@@ -81,7 +81,7 @@ namespace Tests.WelraVio
                 Assert.Contains(expected, s => s.EndsWith("|int|Add|Sum"));
                 Assert.Contains(expected, s => s.EndsWith("|(string)|Process|Result"));
 
-                using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+                using (Store store = new Store(null, typeof(WelraVioDomainModel)))
                 {
                     SerializationResult loaded = new SerializationResult();
                     Board board = WelraVioSerializationHelper.Instance.LoadModel(loaded, store.DefaultPartition, file);
@@ -113,7 +113,7 @@ namespace Tests.WelraVio
                 + "<targetElement>" + string.Format(Flow, target) + "</targetElement></startEvent></boardHasElements>"
                 + "<boardHasElements Id='0c9e4a11-5d2b-4f3a-8e71-2b3c4d5e6f02'><part Id='" + partId + "' name='Adder' /></boardHasElements>"
                 + "</element></board>";
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             {
                 SerializationResult result = new SerializationResult();
                 Board board = Load(store, xml, result);

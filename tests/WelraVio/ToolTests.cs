@@ -24,7 +24,7 @@ namespace Tests.WelraVio
         /// <summary>A toolbox item as the helper builds it: in the helper's kind of store, in a transaction never committed.</summary>
         private static ModelingToolboxItem ToolboxItem(string id)
         {
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             using (store.TransactionManager.BeginTransaction("CreateToolboxItems"))
             {
                 return new WelraVioToolboxHelper(new ServiceContainer()).GetToolboxItem(id, store);
@@ -60,7 +60,7 @@ namespace Tests.WelraVio
         {
             // Prototypes are made in another store whose elements are rolled back, as the toolbox helper makes them.
             ElementGroupPrototype adder, board;
-            using (Store source = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store source = new Store(null, typeof(WelraVioDomainModel)))
             using (source.TransactionManager.BeginTransaction("Prototypes"))
             {
                 ElementGroup group = new ElementGroup(source.DefaultPartition);
@@ -72,7 +72,7 @@ namespace Tests.WelraVio
             }
             ElementGroupPrototype stop = ToolboxItem("SOLVETRO.WelraVio.OutputEventToolboxItem").Prototype;
 
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             {
                 Board target = Setup.BoardWithDiagram(store, out WelraVioDiagram diagram);
                 Assert.True(ElementMerge.Merge(target, adder));
@@ -95,7 +95,7 @@ namespace Tests.WelraVio
         [Fact]
         public void The_connection_tool_becomes_the_views_mouse_action_and_a_drag_between_shapes_adds_a_flow_with_its_connector()
         {
-            using (Store store = new Store((IServiceProvider)null, typeof(WelraVioDomainModel)))
+            using (Store store = new Store(null, typeof(WelraVioDomainModel)))
             {
                 Board board = Setup.BoardWithDiagram(store, out WelraVioDiagram diagram);
                 Part part = null;
