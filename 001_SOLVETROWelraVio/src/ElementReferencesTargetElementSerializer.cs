@@ -131,7 +131,7 @@ namespace SOLVETRO.WelraVio
 			{
 				// The link's source role player is passed as the source context for building the
 				// moniker key.
-				monikerInstance = serializer.TryCreateMonikerInstance(serializationContext, reader, ((ElementReferencesTargetElement)(element)).SourceElement as ModelElement, ElementReferencesTargetElement.DomainClassId, element.Partition);
+				monikerInstance = serializer.TryCreateMonikerInstance(serializationContext, reader, ((ElementReferencesTargetElement)(element)).SourceElement, ElementReferencesTargetElement.DomainClassId, element.Partition);
 				if (monikerInstance != null)
 				{
 					DomainRoleInfo.SetRolePlayerMoniker(element as ElementLink, ElementReferencesTargetElement.TargetElementDomainRoleId, monikerInstance);
@@ -303,12 +303,11 @@ namespace SOLVETRO.WelraVio
 			
 				// Both role players start as placeholders. The target is later set from its
 				// moniker, and the source is not assigned in this method.
-				ModelElement newElement = new ElementReferencesTargetElement(partition,
+				return new ElementReferencesTargetElement(partition,
 					new RoleAssignment[] {
 						RoleAssignment.CreatePlaceholderRoleAssignment(ElementReferencesTargetElement.SourceElementDomainRoleId),
 						RoleAssignment.CreatePlaceholderRoleAssignment(ElementReferencesTargetElement.TargetElementDomainRoleId) },
 					new PropertyAssignment[] { new PropertyAssignment(ElementFactory.IdPropertyAssignment, id) });
-				return newElement;
 			}
 			catch (ArgumentNullException)
 			{
@@ -628,13 +627,10 @@ namespace SOLVETRO.WelraVio
 			Debug.Assert(element != null);
 			if (element == null) throw new System.ArgumentNullException("element");
 	
-			Guid id;
-			
 			ElementReferencesTargetElement relInstance = element as ElementReferencesTargetElement;
 			Debug.Assert(relInstance != null, "Expecting an instance of ElementReferencesTargetElement!");
-			id = relInstance.Id;
 	
-			return id.ToString("D", System.Globalization.CultureInfo.CurrentCulture);
+			return relInstance.Id.ToString("D", System.Globalization.CultureInfo.CurrentCulture);
 		}
 	
 		public override string GetMonikerQualifier(DomainXmlSerializerDirectory directory, ModelElement element) 

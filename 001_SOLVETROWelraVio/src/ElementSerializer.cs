@@ -171,14 +171,14 @@ namespace SOLVETRO.WelraVio
             while (!serializationContext.Result.Failed && !reader.EOF && reader.NodeType == XmlNodeType.Element)
             {
                 // Create a new instance of ElementReferencesTargetElement and set the Source property to element.
-                DomainClassXmlSerializer serializer1 = serializationContext.Directory.GetSerializer(ElementReferencesTargetElement.DomainClassId);
-                // If no serializer is registered for the link class, serializer1 is null and the
+                DomainClassXmlSerializer linkSerializer = serializationContext.Directory.GetSerializer(ElementReferencesTargetElement.DomainClassId);
+                // If no serializer is registered for the link class, linkSerializer is null and the
                 // next line throws NullReferenceException in a release build.
-                Debug.Assert(serializer1 != null, "Cannot find serializer for ElementReferencesTargetElement!");
+                Debug.Assert(linkSerializer != null, "Cannot find serializer for ElementReferencesTargetElement!");
 
                 // A non-null result means the XML holds the link in full form under a tag known to
                 // the link serializer; null means the node has to be tried as a moniker.
-                ElementReferencesTargetElement newTargetElementReference = serializer1.TryCreateInstance(serializationContext, reader, element.Partition) as ElementReferencesTargetElement;
+                ElementReferencesTargetElement newTargetElementReference = linkSerializer.TryCreateInstance(serializationContext, reader, element.Partition) as ElementReferencesTargetElement;
                 if (newTargetElementReference != null)
                 {
                     // Full form so read the serialized instance.
@@ -186,11 +186,11 @@ namespace SOLVETRO.WelraVio
                     // The serializer is looked up from the class of the new link, not
                     // ElementReferencesTargetElement, so a derived link class is read by its own
                     // serializer.
-                    DomainClassXmlSerializer serializer2 = serializationContext.Directory.GetSerializer(newTargetElementReference.GetDomainClass().Id);
-                    Debug.Assert(serializer2 != null, "Cannot find serializer for " + newTargetElementReference.GetDomainClass().Name + "!");
+                    DomainClassXmlSerializer newLinkSerializer = serializationContext.Directory.GetSerializer(newTargetElementReference.GetDomainClass().Id);
+                    Debug.Assert(newLinkSerializer != null, "Cannot find serializer for " + newTargetElementReference.GetDomainClass().Name + "!");
                     // Read consumes the whole link node, which moves the loop on to the next
                     // sibling.
-                    serializer2.Read(serializationContext, newTargetElementReference, reader);
+                    newLinkSerializer.Read(serializationContext, newTargetElementReference, reader);
                 }
                 else
                 {

@@ -287,9 +287,7 @@ namespace SOLVETRO.WelraVio
           // Connector shapes get no size; their geometry comes from the two shapes they join.
           if( element is global::SOLVETRO.WelraVio.ElementReferencesTargetElement)
 			{
-				FlowConnector link = new FlowConnector(Partition);
-
-				return link;
+				return new FlowConnector(Partition);
 			}
             return base.CreateChildShape(element);
 		}
@@ -320,16 +318,16 @@ namespace SOLVETRO.WelraVio
 					Microsoft.VisualStudio.Modeling.Diagrams.ShapeElement shape = (Microsoft.VisualStudio.Modeling.Diagrams.ShapeElement)sender;
 
 					// Bind the 'NameDecorator' decorator to the 'Name' property (id=NameDomainPropertyId) on the Part.
-					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo info0 = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.Part.NameDomainPropertyId);
+					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo namePropertyInfo = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.Part.NameDomainPropertyId);
 					// FindDecorator returns null if the shape defines no decorator by this name,
 					// and the next line would then throw.
-					Microsoft.VisualStudio.Modeling.Diagrams.Decorator decorator0 = ShapeElement.FindDecorator(shape.Decorators, "NameDecorator");
-					decorator0.AssociateValueWith(shape.Store, info0);
+					Microsoft.VisualStudio.Modeling.Diagrams.Decorator nameDecorator = ShapeElement.FindDecorator(shape.Decorators, "NameDecorator");
+					nameDecorator.AssociateValueWith(shape.Store, namePropertyInfo);
 
 					// Bind the 'PartTypeDecorator' decorator to the 'PartType' property (id=PartTypeDomainPropertyId) on the Part.
-					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo info1 = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.Part.PartTypeDomainPropertyId);
-					Microsoft.VisualStudio.Modeling.Diagrams.Decorator decorator1 = ShapeElement.FindDecorator(shape.Decorators, "PartTypeDecorator");
-					decorator1.AssociateValueWith(shape.Store, info1);
+					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo partTypePropertyInfo = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.Part.PartTypeDomainPropertyId);
+					Microsoft.VisualStudio.Modeling.Diagrams.Decorator partTypeDecorator = ShapeElement.FindDecorator(shape.Decorators, "PartTypeDecorator");
+					partTypeDecorator.AssociateValueWith(shape.Store, partTypePropertyInfo);
 				}
 			}
 
@@ -342,21 +340,21 @@ namespace SOLVETRO.WelraVio
 					Microsoft.VisualStudio.Modeling.Diagrams.ShapeElement shape = (Microsoft.VisualStudio.Modeling.Diagrams.ShapeElement)sender;
 
 					// Bind the 'InputNameDecorator' decorator to the 'InputName' property (id=InputNameDomainPropertyId) on the Link.
-					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo info0 = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.ElementReferencesTargetElement.InputNameDomainPropertyId);
+					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo inputNamePropertyInfo = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.ElementReferencesTargetElement.InputNameDomainPropertyId);
 					// The decorator names here must match those looked up in
 					// DecoratorPropertyChanged, or label updates will find nothing.
-					Microsoft.VisualStudio.Modeling.Diagrams.Decorator decorator0 = ShapeElement.FindDecorator(shape.Decorators, "InputNameDecorator");
-					decorator0.AssociateValueWith(shape.Store, info0);
+					Microsoft.VisualStudio.Modeling.Diagrams.Decorator inputNameDecorator = ShapeElement.FindDecorator(shape.Decorators, "InputNameDecorator");
+					inputNameDecorator.AssociateValueWith(shape.Store, inputNamePropertyInfo);
 
 					// Bind the 'OutputNameDecorator' decorator to the 'OutputName' property (id=OutputNameDomainPropertyId) on the Link.
-					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo info1 = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.ElementReferencesTargetElement.OutputNameDomainPropertyId);
-					Microsoft.VisualStudio.Modeling.Diagrams.Decorator decorator1 = ShapeElement.FindDecorator(shape.Decorators, "OutputNameDecorator");
-					decorator1.AssociateValueWith(shape.Store, info1);
+					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo outputNamePropertyInfo = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.ElementReferencesTargetElement.OutputNameDomainPropertyId);
+					Microsoft.VisualStudio.Modeling.Diagrams.Decorator outputNameDecorator = ShapeElement.FindDecorator(shape.Decorators, "OutputNameDecorator");
+					outputNameDecorator.AssociateValueWith(shape.Store, outputNamePropertyInfo);
 
 					// Bind the 'TypeDecorator' decorator to the 'Type' property (id=TypeDomainPropertyId) on the Link.
-					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo info2 = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.ElementReferencesTargetElement.TypeDomainPropertyId);
-					Microsoft.VisualStudio.Modeling.Diagrams.Decorator decorator2 = ShapeElement.FindDecorator(shape.Decorators, "TypeDecorator");
-					decorator2.AssociateValueWith(shape.Store, info2);
+					Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo typePropertyInfo = new Microsoft.VisualStudio.Modeling.Diagrams.AssociatedPropertyInfo(global::SOLVETRO.WelraVio.ElementReferencesTargetElement.TypeDomainPropertyId);
+					Microsoft.VisualStudio.Modeling.Diagrams.Decorator typeDecorator = ShapeElement.FindDecorator(shape.Decorators, "TypeDecorator");
+					typeDecorator.AssociateValueWith(shape.Store, typePropertyInfo);
 				}
 			}
 

@@ -93,8 +93,7 @@ namespace SOLVETRO.WelraVio
         {
             // Returns an empty list; items are produced on demand through GetToolboxItemData by Id
             // instead.
-            List<ModelingToolboxItem> modelingToolboxItemCollection = new List<ModelingToolboxItem>();
-            return modelingToolboxItemCollection;
+            return new List<ModelingToolboxItem>();
         }
                     
         /// <summary>
@@ -159,7 +158,7 @@ namespace SOLVETRO.WelraVio
                     string connectionName = "SOLVETRO.WelraVio.ConnectionToolboxItem";
                     // Position of the item within the tab; the four items use 1 to 4.
                     int connectionToolboxIndex = 1;
-                    string connectionToolboxTooLBoxLable = rm.GetString("ConnectionToolboxItem", ci);
+                    string connectionToolboxLabel = rm.GetString("ConnectionToolboxItem", ci);
 		            Bitmap connectionToolboxBitmap = (Bitmap)ImageHelper.GetImage(rm.GetObject("ConnectionToolboxBitmap", ci));		            
                     string connectionTabName = "SOLVETRO.WelraVio.WelraVioToolboxTab";
                     string connectionTabDisplayName = rm.GetString("WelraVioToolboxTab", ci);
@@ -177,7 +176,7 @@ namespace SOLVETRO.WelraVio
                     // "null" for ElementGroupPrototype argument.
 		            toolboxItem = new ModelingToolboxItem(connectionName,
                                                           connectionToolboxIndex,
-                                                          connectionToolboxTooLBoxLable,
+                                                          connectionToolboxLabel,
                                                           connectionToolboxBitmap,
                                                           connectionTabName,
                                                           connectionTabDisplayName,
@@ -192,7 +191,7 @@ namespace SOLVETRO.WelraVio
 		            // Get resource strings for the toolbox item.
                     string partName = "SOLVETRO.WelraVio.PartToolboxItem";
                     int partToolboxIndex = 2;
-                    string partToolboxTooLBoxLable = rm.GetString("PartToolboxItem", ci);
+                    string partToolboxLabel = rm.GetString("PartToolboxItem", ci);
 		            Bitmap partToolboxBitmap = (Bitmap)ImageHelper.GetImage(rm.GetObject("PartToolboxBitmap", ci));
                     string partTabName = "SOLVETRO.WelraVio.WelraVioToolboxTab";
                     string partTabDisplayName = rm.GetString("WelraVioToolboxTab", ci);
@@ -206,7 +205,7 @@ namespace SOLVETRO.WelraVio
 		            };
 		            toolboxItem = new ModelingToolboxItem(partName,
                                                           partToolboxIndex,
-                                                          partToolboxTooLBoxLable,
+                                                          partToolboxLabel,
                                                           partToolboxBitmap,
                                                           partTabName,
                                                           partTabDisplayName,
@@ -221,7 +220,7 @@ namespace SOLVETRO.WelraVio
 		            // Get resource strings for the toolbox item.
                     string inputEventName = "SOLVETRO.WelraVio.InputEventToolboxItem";
                     int inputEventToolboxIndex = 3;
-                    string inputEventToolboxTooLBoxLable = rm.GetString("InputEventToolboxItem", ci);
+                    string inputEventToolboxLabel = rm.GetString("InputEventToolboxItem", ci);
 		            Bitmap inputEventToolboxBitmap = (Bitmap)ImageHelper.GetImage(rm.GetObject("InputEventToolboxBitmap", ci));
                     string inputEventTabName = "SOLVETRO.WelraVio.WelraVioToolboxTab";
                     string inputEventTabDisplayName = rm.GetString("WelraVioToolboxTab", ci);
@@ -235,7 +234,7 @@ namespace SOLVETRO.WelraVio
 		            };
 		            toolboxItem = new ModelingToolboxItem(inputEventName,
                                                           inputEventToolboxIndex,
-                                                          inputEventToolboxTooLBoxLable,
+                                                          inputEventToolboxLabel,
                                                           inputEventToolboxBitmap,
                                                           inputEventTabName,
                                                           inputEventTabDisplayName,
@@ -250,7 +249,7 @@ namespace SOLVETRO.WelraVio
 		            // Get resource strings for the toolbox item.
                     string outputEventName = "SOLVETRO.WelraVio.OutputEventToolboxItem";
                     int outputEventToolboxIndex = 4;
-                    string outputEventToolboxTooLBoxLable = rm.GetString("OutputEventToolboxItem", ci);
+                    string outputEventToolboxLabel = rm.GetString("OutputEventToolboxItem", ci);
 		            Bitmap outputEventToolboxBitmap = (Bitmap)ImageHelper.GetImage(rm.GetObject("OutputEventToolboxBitmap", ci));
                     string outputEventTabName = "SOLVETRO.WelraVio.WelraVioToolboxTab";
                     string outputEventTabDisplayName = rm.GetString("WelraVioToolboxTab", ci);
@@ -264,7 +263,7 @@ namespace SOLVETRO.WelraVio
 		            };
 		            toolboxItem = new ModelingToolboxItem(outputEventName,
                                                           outputEventToolboxIndex,
-                                                          outputEventToolboxTooLBoxLable,
+                                                          outputEventToolboxLabel,
                                                           outputEventToolboxBitmap,
                                                           outputEventTabName,
                                                           outputEventTabDisplayName,
