@@ -395,13 +395,13 @@ namespace SOLVETRO.WelraVio
 			
 			// Find DomainClassInfo for base domain class BoardHasElements.
 			Microsoft.VisualStudio.Modeling.DomainClassInfo boardHasElementsDomainClass = domainDataDirectory.GetDomainClass(global::SOLVETRO.WelraVio.BoardHasElements.DomainClassId);
-			System.Diagnostics.Debug.Assert((Microsoft.VisualStudio.Modeling.DomainClassInfo)null != boardHasElementsDomainClass, "Cannot find DomainClassInfo for ModelRoot!");
+			System.Diagnostics.Debug.Assert(null != boardHasElementsDomainClass, "Cannot find DomainClassInfo for ModelRoot!");
 			
 			// Construct the lookup table.
-			System.Collections.ObjectModel.ReadOnlyCollection<Microsoft.VisualStudio.Modeling.DomainClassInfo> derivedClass = boardHasElementsDomainClass.AllDescendants;
-			if (derivedClass != null)
+			System.Collections.ObjectModel.ReadOnlyCollection<Microsoft.VisualStudio.Modeling.DomainClassInfo> allDescendants = boardHasElementsDomainClass.AllDescendants;
+			if (allDescendants != null)
 			{
-				foreach (Microsoft.VisualStudio.Modeling.DomainClassInfo classInfo in derivedClass)
+				foreach (Microsoft.VisualStudio.Modeling.DomainClassInfo classInfo in allDescendants)
 				{
 					// Skip abstract classes.
 					Type implementationClass = classInfo.ImplementationClass;
@@ -556,13 +556,13 @@ namespace SOLVETRO.WelraVio
 			
 			// Find DomainClassInfo for base domain class BoardHasElements.
 			Microsoft.VisualStudio.Modeling.DomainClassInfo boardHasElementsDomainClass = domainDataDirectory.GetDomainClass(global::SOLVETRO.WelraVio.BoardHasElements.DomainClassId);
-			System.Diagnostics.Debug.Assert((Microsoft.VisualStudio.Modeling.DomainClassInfo)null != boardHasElementsDomainClass, "Cannot find DomainClassInfo for ModelRoot!");
+			System.Diagnostics.Debug.Assert(null != boardHasElementsDomainClass, "Cannot find DomainClassInfo for ModelRoot!");
 			
 			// Construct the lookup table.
-			System.Collections.ObjectModel.ReadOnlyCollection<Microsoft.VisualStudio.Modeling.DomainClassInfo> derivedClass = boardHasElementsDomainClass.AllDescendants;
-			if (derivedClass != null)
+			System.Collections.ObjectModel.ReadOnlyCollection<Microsoft.VisualStudio.Modeling.DomainClassInfo> allDescendants = boardHasElementsDomainClass.AllDescendants;
+			if (allDescendants != null)
 			{
-				foreach (Microsoft.VisualStudio.Modeling.DomainClassInfo classInfo in derivedClass)
+				foreach (Microsoft.VisualStudio.Modeling.DomainClassInfo classInfo in allDescendants)
 				{
 					// Unlike the instance table, abstract classes are kept here, since a moniker
 					// names an existing element and creates nothing.
@@ -570,11 +570,11 @@ namespace SOLVETRO.WelraVio
 					if (serializer != null)
 					{
 						// Skip the Xml tag name for top-level element.
-						string xmlTagName = serializer.MonikerTagName;
-						if (!string.IsNullOrEmpty(xmlTagName))
+						string monikerTagName = serializer.MonikerTagName;
+						if (!string.IsNullOrEmpty(monikerTagName))
 						{
-							System.Diagnostics.Debug.Assert(!this.derivedClassMonikers.ContainsKey(xmlTagName));
-							this.derivedClassMonikers.Add(xmlTagName, classInfo);
+							System.Diagnostics.Debug.Assert(!this.derivedClassMonikers.ContainsKey(monikerTagName));
+							this.derivedClassMonikers.Add(monikerTagName, classInfo);
 						}
 					}
 				}

@@ -485,14 +485,14 @@ namespace SOLVETRO.WelraVio
                     // Null if class is abstract.
                     if (xmlSerializer != null)
                     {
-                        string xmlTagName = xmlSerializer.MonikerTagName;
+                        string monikerTagName = xmlSerializer.MonikerTagName;
                         // Null if IsTypeUsedInXml == false.
-                        if (!string.IsNullOrEmpty(xmlTagName))
+                        if (!string.IsNullOrEmpty(monikerTagName))
                         {
                             // Duplicate moniker tags among descendants would make the lookup
                             // ambiguous; in a release build Add throws.
-                            Debug.Assert(!derivedClassMonikers.ContainsKey(xmlTagName));
-                            derivedClassMonikers.Add(xmlTagName, childInfo);
+                            Debug.Assert(!derivedClassMonikers.ContainsKey(monikerTagName));
+                            derivedClassMonikers.Add(monikerTagName, childInfo);
                         }
                     }
                 }

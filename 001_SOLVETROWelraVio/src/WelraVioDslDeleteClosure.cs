@@ -62,7 +62,7 @@ namespace SOLVETRO.WelraVio
             {
                 // A role not added in the constructor yields No, so the walker stops at that role
                 // player even though ShouldVisitRelationship said Yes for the link.
-                return this.DomainRoles.Contains(((DomainObjectInfo)(targetDomainRole)).Id) ? VisitorFilterResult.Yes : VisitorFilterResult.No;
+                return this.DomainRoles.Contains(targetDomainRole.Id) ? VisitorFilterResult.Yes : VisitorFilterResult.No;
             }
         }
 
