@@ -279,24 +279,24 @@ namespace SOLVETRO.WelraVio
 			// An absent or empty Id is not an error here. A new Guid is made and the file is only
 			// warned about, so the element loses any references that pointed at its old identity.
 			string id = reader.GetAttribute("Id");
-			Guid ElementGuid;
+			Guid elementId;
 			try 
 			{
 				if (String.IsNullOrEmpty(id))
 				{
-					ElementGuid = Guid.NewGuid();
-					WelraVioSerializationBehaviorSerializationMessages.MissingId(serializationContext, reader, ElementGuid);
+					elementId = Guid.NewGuid();
+					WelraVioSerializationBehaviorSerializationMessages.MissingId(serializationContext, reader, elementId);
 				}
 				else
 				{
 					// A non-empty Id that is not a valid Guid throws here and is caught below. The
 					// element is then not created and null is returned.
-					ElementGuid = new Guid(id);
+					elementId = new Guid(id);
 				}
 				// The Id is assigned at construction, so monikers read elsewhere in the file can
 				// resolve to this element by that Guid.
 				return new Part(partition,
-					new PropertyAssignment(ElementFactory.IdPropertyAssignment, ElementGuid));
+					new PropertyAssignment(ElementFactory.IdPropertyAssignment, elementId));
 			}
 				
 			catch (ArgumentNullException)

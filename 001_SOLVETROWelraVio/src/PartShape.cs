@@ -178,27 +178,26 @@ namespace SOLVETRO.WelraVio
             // PartShape specific resources
             base.InitializeResources(classStyleSet);
             PenSettings outlinePen = new PenSettings();
-  		    outlinePen.Width = (float)0.02f;
+  		    outlinePen.Width = 0.02f;
   		    classStyleSet.OverridePen(DiagramPens.ShapeOutline, outlinePen);
             // Silver is the base colour; HasBackgroundGradient returning true draws it as a
             // gradient rather than a flat fill.
             BrushSettings backgroundBrushSettings = new BrushSettings();
             backgroundBrushSettings.Color = Color.FromKnownColor(KnownColor.Silver);
             classStyleSet.OverrideBrush(DiagramBrushes.ShapeBackground, backgroundBrushSettings);
-            FontSettings boldFontSettings = new FontSettings();
-            boldFontSettings.Style = FontStyle.Bold;
+            FontSettings fontSettings = new FontSettings();
+            fontSettings.Style = FontStyle.Bold;
             // Font sizes are in inches: 0.1388… is 10/72, i.e. 10 points, matching the "Bold10"
             // id.
-            boldFontSettings.Size = (float)0.1388888888888889;
+            fontSettings.Size = (float)0.1388888888888889;
             // The resource id registered here is the one the name field looks up by DefaultFontId;
             // the two strings must stay identical.
-            classStyleSet.AddFont(new StyleSetResourceId(string.Empty, "ShapeTextBold10"), DiagramFonts.ShapeText, boldFontSettings);
-            boldFontSettings = new FontSettings();
-            boldFontSettings.Style = FontStyle.Italic;
-            // 0.1111… is 8/72, i.e. 8 points, matching the "Italic8" id; the variable is reused
-            // despite holding the italic settings.
-            boldFontSettings.Size = (float)0.1111111111111111;
-            classStyleSet.AddFont(new StyleSetResourceId(string.Empty, "ShapeTextItalic8"), DiagramFonts.ShapeText, boldFontSettings);
+            classStyleSet.AddFont(new StyleSetResourceId(string.Empty, "ShapeTextBold10"), DiagramFonts.ShapeText, fontSettings);
+            fontSettings = new FontSettings();
+            fontSettings.Style = FontStyle.Italic;
+            // 0.1111… is 8/72, i.e. 8 points, matching the "Italic8" id.
+            fontSettings.Size = (float)0.1111111111111111;
+            classStyleSet.AddFont(new StyleSetResourceId(string.Empty, "ShapeTextItalic8"), DiagramFonts.ShapeText, fontSettings);
         }
         /// <summary>
         /// Specifies whether the background of the PartShape has a gradient fill.

@@ -157,7 +157,7 @@ namespace SOLVETRO.WelraVio
             base.InitializeResources(classStyleSet);
             // Outline width is in diagram units (inches), so 0.02 is roughly two pixels at 96 dpi.
             PenSettings outlinePen = new PenSettings();
-  		    outlinePen.Width = (float)0.02f;
+  		    outlinePen.Width = 0.02f;
   		    // Overriding the class style set changes the outline pen for every StartEventShape,
   		    // not just this instance.
   		    classStyleSet.OverridePen(DiagramPens.ShapeOutline, outlinePen);
